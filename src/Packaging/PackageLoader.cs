@@ -1,0 +1,120 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+
+namespace Packaging
+{
+    static class PackageLoader
+    {
+        public static string ExtractDirectory = "";
+        static string boardNumber = ""; //Board-Number
+        static string softwareVersion = ""; //Software-Version
+        static string hardwareVersion = ""; //Hardwareversion
+
+        /// <summary>
+        /// Returns an empty string on success, or a message or the exception text otherwise.
+        /// ExtractDirectory is set before anything can fail, so the path getters use it even after
+        /// an error.
+        /// </summary>
+        public static string ExtractPackage(string path, string installationpath, bool delete)
+        {
+            try
+            {
+                ExtractDirectory = installationpath;
+                if (delete && Directory.Exists(ExtractDirectory))
+                    Directory.Delete(ExtractDirectory, true);
+                // ZipFile.ExtractToDirectory throws if a target file already exists, so a second
+                // extract into the same folder only works with delete set.
+                ZipFile.ExtractToDirectory(path, ExtractDirectory);
+                string a = Path.Combine(ExtractDirectory, "VersionInfo.txt");
+                if (!File.Exists(a))
+                    return "Eine Neue Firmware für das Gerät wurde nicht gefunden.";
+                string b = "";
+                var f = new StreamReader(File.OpenRead(a));
+                while (!f.EndOfStream)
+                {
+                    string s = f.ReadLine();
+                    b = s.Trim();
+                    // A line is used only if it has exactly two space-separated words, for example
+                    // "Software-Version 2.1". Lines with a space inside the value are ignored.
+                    string[] word = b.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    if (word.Count() == 2)
+                    {
+                        if (word[0] == "Board-Number")
+                            boardNumber = word[1];
+                        if (word[0] == "Software-Version")
+                            softwareVersion = word[1];
+                        if (word[0] == "Hardwareversion")
+                            hardwareVersion = word[1];
+                    }
+                }
+                f.Close();
+                // Stops with a message unless all three keys were found. The fields are static and
+                // never cleared, so a value read by an earlier call also counts.
+                if (boardNumber == "" || softwareVersion == "" || hardwareVersion == "")
+                    return "Eine Neue Firmware für das Gerät wurde nicht gefunden.";
+
+            }
+            catch (Exception e)
+            {
+                // All failures come back as text rather than as an exception, so callers must
+                // check for a non-empty result.
+                return e.ToString();
+            }
+            return "";
+        }
+
+        public static string GetExtractDirectory()
+        {
+            return ExtractDirectory;
+        }
+
+        /// <summary>
+        /// The path getters only combine ExtractDirectory with a fixed file name. They do not check
+        /// that the file exists.
+        /// </summary>
+        public static string GetPrimaryFilePath()
+        {
+            return Path.Combine(ExtractDirectory, "config.xml");
+        }
+
+        public static string GetSecondaryFilePath()
+        {
+            return Path.Combine(ExtractDirectory, "EM800XT_FW.bin");
+        }
+
+        public static string GetTertiaryFilePath()
+        {
+            return Path.Combine(ExtractDirectory, "ericsson.script");
+        }
+
+        public static string GetQuaternaryFilePath()
+        {
+            return Path.Combine(ExtractDirectory, "PressureSensor_Firmware.bin");
+        }
+
+        public static string GetQuinaryFilePath()
+        {
+            return Path.Combine(ExtractDirectory, "TouchSensor_Firmware.bin");
+        }
+
+        /// <summary>
+        /// Empty until a package with all three keys has been read.
+        /// </summary>
+        public static string GetConfigValueOne()
+        {
+            return boardNumber;
+        }
+
+        public static string GetConfigValueTwo()
+        {
+            return softwareVersion;
+        }
+
+        public static string GetConfigValueThree()
+        {
+            return hardwareVersion;
+        }
+    }
+}
