@@ -1,5 +1,4 @@
 using System.Windows;
-using sim;
 
 namespace EmulationBase
 {

@@ -391,11 +391,11 @@ namespace EmulationBase
 							{
 								thetarget.telegram.Mainlevel_0Based_DeviceID = 0;
 								// Outgoing load-share data is taken from the controller's slot for
-								// OwnDeviceNumber, not DeviceNumber. That slot is 0-based, so
-								// OwnDeviceNumber must be at least 1.
-								thetarget.telegram.Sublevel_0Based_DeviceID = Parameters.Get_int_fromName("OwnDeviceNumber") - 1;
+								// DeviceNumber. That slot is 0-based, so DeviceNumber must be at
+								// least 1.
+								thetarget.telegram.Sublevel_0Based_DeviceID = Parameters.Get_int_fromName("DeviceNumber") - 1;
 								(thetarget.telegram as LoadSharingTelegrams.LoadshareTelegram).loadshareData =
-									EG3000XT.stLoadshareData_ptr[0, Parameters.Get_int_fromName("OwnDeviceNumber") - 1];
+									EG3000XT.stLoadshareData_ptr[0, Parameters.Get_int_fromName("DeviceNumber") - 1];
 
 								if (thetarget.targetnode_delegate != null)
 								{

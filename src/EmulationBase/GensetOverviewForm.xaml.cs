@@ -125,7 +125,7 @@ namespace EmulationBase
                 foreach (var node in kvp.Value.Where(p => p.typename == "Bv2uwpWRNcXDZNErUP"))
                 {
                     s = (((LoadshareNode)node).GetLdssOverview());
-                    segmentNumbers.Add(((LoadshareNode)node).SegmentNumber.val);
+                    segmentNumbers.Add(((LoadshareNode)node).SegmentNumber.Value);
                     break;
                 }
 

@@ -789,8 +789,10 @@ namespace EmulationBase
         private void TextBox_Checked(object sender, RoutedEventArgs a)
         {
             var theName = ((UserControlNameAndEnable)sender).Tag.ToString();
-            var theCategory = theName.Substring(0, 2);
-            var text = theName.Substring(2);
+            // The category is the tag up to its device number, e.g. "chan" in "chan3".
+            var numberStart = theName.IndexOfAny("0123456789".ToCharArray());
+            var theCategory = theName.Substring(0, numberStart);
+            var text = theName.Substring(numberStart);
             var pcVarCopy = text;
             var array = pcVarCopy.Split(',');
             var num = int.Parse(array[0]);
@@ -806,8 +808,10 @@ namespace EmulationBase
         private void TextBox_Unchecked(object sender, RoutedEventArgs a)
         {
             var theName = ((UserControlNameAndEnable)sender).Tag.ToString();
-            var theCategory = theName.Substring(0, 2);
-            var text = theName.Substring(2);
+            // The category is the tag up to its device number, e.g. "chan" in "chan3".
+            var numberStart = theName.IndexOfAny("0123456789".ToCharArray());
+            var theCategory = theName.Substring(0, numberStart);
+            var text = theName.Substring(numberStart);
             var pcVarCopy = text;
             var array = pcVarCopy.Split(',');
             var num = int.Parse(array[0]);

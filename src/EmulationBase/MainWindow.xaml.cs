@@ -198,7 +198,7 @@ namespace EmulationBase {
                         List<Node> GRP_nodes = A.Value;
 
                         int GenCount = 0;
-                        foreach (Node n in GRP_nodes.Where(x => x.typename == "GensetController")) {
+                        foreach (Node n in GRP_nodes.Where(x => x.typename == "Genset")) {
                             GenCount++;
                         }
                         if (GenCount > 4) {
@@ -216,7 +216,7 @@ namespace EmulationBase {
 
                 settingWindow.AddCheckBox(A.Key, true);
 
-                foreach (Node N in A.Value.Where(x => x.typename == "GensetController")) {
+                foreach (Node N in A.Value.Where(x => x.typename == "Genset")) {
                     settingWindow.AddCheckBox(N.name, false);
 
                 }
@@ -304,7 +304,7 @@ namespace EmulationBase {
                         List<int> allSegmentnumbers = new List<int>();
                         foreach (var A in Nodes.theNodes_grouped) {
                             var GRPname_ = A.Key;
-                            var cont = ((UserControlGroupcontroller)(Nodes.getNode("GroupController", GRPname_).theControl));
+                            var cont = ((UserControlGroupcontroller)(Nodes.getNode("SdGc3000T", GRPname_).theControl));
 
                             allSegmentnumbers.Add(cont.Segmentnumber);
                         }
@@ -354,10 +354,10 @@ namespace EmulationBase {
                 // Each group controller's routing target gets its numeric ID from the target
                 // node's parameter. A value that does not parse leaves the ID unchanged. Only the
                 // first node with that name is used.
-                foreach (Node N in Nodes.theNodes.Where(x => x.typename == "GroupController")) {
+                foreach (Node N in Nodes.theNodes.Where(x => x.typename == "SdGc3000T")) {
                     foreach (RouterDescript A in N.targets) {
                         foreach (Node B in Nodes.theNodes.Where(x => x.name == A.targetnode_name)) {
-                            string targetID = B.getParameter("BasisKommunikationModbusAB#AB_ID", false);
+                            string targetID = B.getParameter("absID", false);
                             int targetint = 0;
                             try {
                                 targetint = int.Parse(targetID);

@@ -39,6 +39,7 @@ namespace EmulationBase
         int execute_time_;
         public Parameterlist Parameters;
          public Control theControl;
+        public para_int onscreenindex;
 
         public abstract Delegatedata ReceivedByDelegate(Delegatedata data);
         public abstract void setTooltip(Control ctrl,string tooltipText);
@@ -53,6 +54,7 @@ namespace EmulationBase
             // without knowing its type.
             receive = new MyStandardDelegate(ReceivedByDelegate);
             Parameters = new Parameterlist();
+            onscreenindex = new para_int(0, null);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void execute()
@@ -77,8 +79,8 @@ namespace EmulationBase
         }
 
         /// <summary>
-        /// Parses a line of the form name = "value" [unit] "tooltip"; a value that is not a valid
-        /// integer throws from Int32.Parse.
+        /// Parses a line of the form name = "value" [unit] "tooltip", or a bare name that starts at
+        /// 0; a value that is not a valid integer throws from Int32.Parse.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PARAMETER_INTE(string commandline, ref para_int Value, Control associatedControl)
@@ -87,7 +89,7 @@ namespace EmulationBase
             getFields(commandline, out Variablename, out Value_text, out Unit_char, out Tooltiptext);
 
 
-            Value = new para_int(Int32.Parse(Value_text), (Control)associatedControl);
+            Value = new para_int(Value_text == "" ? 0 : Int32.Parse(Value_text), (Control)associatedControl);
             PutParameterIfNumeric(Variablename, Tooltiptext, Value);
             if (associatedControl != null)
             {
@@ -101,7 +103,7 @@ namespace EmulationBase
             string Variablename, Value_text, Unit_char, Tooltiptext;
             getFields(commandline, out Variablename, out Value_text, out Unit_char, out Tooltiptext);
 
-            Value = new para_bool(Boolean.Parse(Value_text), (Control)associatedControl);
+            Value = new para_bool(Value_text != "" && Boolean.Parse(Value_text), (Control)associatedControl);
             PutParameterIfNumeric(Variablename, Tooltiptext, Value);
             if (associatedControl != null)
             {
@@ -115,7 +117,7 @@ namespace EmulationBase
             string Variablename, Value_text, Unit_char, Tooltiptext;
             getFields(commandline, out Variablename, out Value_text, out Unit_char, out Tooltiptext);
 
-            Value = new para_double(Double.Parse(Value_text), (Control)associatedControl);
+            Value = new para_double(Value_text == "" ? 0 : Double.Parse(Value_text), (Control)associatedControl);
             // The unit sets the scaling for the register value; other units keep the default
             // factor.
             switch (Unit_char)
@@ -151,12 +153,13 @@ namespace EmulationBase
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void getFields(string commandline,out string Variablename,out string Value_text,out string Unit_char,out string Tooltiptext)
         {
-            // When the line does not match, each Replace returns the whole line unchanged, so
-            // every field holds the full text.
+            // A bare name does not match: it is the name and the tooltip, with an empty value and
+            // unit.
             Regex Pattern = new Regex(@"^\s*(.*)\s*=\s*""(.*)""\s*\[\s*(.*)\s*\]\s*""(.*)""\s*$");
+            bool bare = !Pattern.IsMatch(commandline);
             Variablename = Pattern.Replace(commandline, "$1");
-            Value_text = Pattern.Replace(commandline, "$2");
-            Unit_char = Pattern.Replace(commandline, "$3");
+            Value_text = bare ? "" : Pattern.Replace(commandline, "$2");
+            Unit_char = bare ? "" : Pattern.Replace(commandline, "$3");
             Tooltiptext = Pattern.Replace(commandline, "$4");
         }
 

@@ -13,10 +13,7 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using Newtonsoft.Json;
 using sim_EG3000XT;
-using sim_EG3000XT.Classes;
 using sim_GC3000XT;
-using Encryption;
-using LicenseAuthorization;
 
 
 namespace EmulationBase
@@ -68,7 +65,7 @@ namespace EmulationBase
                 foreach (var n in theNodes.Where(e => e.typename == ResourceStrings.StringTable.enDajrhNLN(6502)))
                 {
                     theNodes_grouped.Add(n.name, new List<Node>() { n });
-                    n.onscreenindex.val = i++;
+                    n.onscreenindex.Value = i++;
                 }
                 foreach (var typename in new List<string> {
                     ResourceStrings.StringTable.enDajrhNLN(20982),

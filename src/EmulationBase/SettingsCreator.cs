@@ -15,7 +15,7 @@ namespace EmulationBase
 
     private static MethodInfo createSettingsMethod;
     private static object settings;
-    private static iGKSBaiiSHYFemapAvd.StringIndex stringIndex;
+    private static StringIndex stringIndex;
     private static Dictionary<string, string[]> coderEntries;
 
     public static string LoadSettingsMethod()
@@ -60,7 +60,7 @@ namespace EmulationBase
     {
       try
       {
-        stringIndex = new iGKSBaiiSHYFemapAvd.StringIndex(databasename);
+        stringIndex = new StringIndex(databasename);
       }
       catch
       {

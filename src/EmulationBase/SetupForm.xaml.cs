@@ -57,8 +57,8 @@ namespace EmulationBase
             labelJSONFile.Text = selectedJSON;
             spinnerStartTime.NumValue = Starttime;
             spinnerStopTime.NumValue = Stoptime;
-            // The combo box gets no items here, so this selection only takes effect if items are
-            // added elsewhere.
+            // The combo box holds the arrangements as strings, so the stored one is selected by
+            // its value.
             comboBoxArrangement.SelectedValue = Arrangement;
             SelectedIPAddress.Text = MyIPAddress;
         }

@@ -47,14 +47,14 @@ namespace EmulationBase
 
                     if (line.StartsWith("SimPID="))
                     {
-                        simPid = line.Substring(6);
+                        simPid = line.Substring(7);
                         int simPidLength = simPid.Length;
                         simPid = simPid.Remove(simPidLength - 7);
                     }
 
                     if (line.StartsWith("EventLogID"))
                     {
-                        eventLogId = line.Substring(9);
+                        eventLogId = line.Substring(10);
                         int eventLogIdLength = eventLogId.Length;
                         eventLogId = eventLogId.Remove(eventLogIdLength - 10);
                     }

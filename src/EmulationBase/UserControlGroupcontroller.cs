@@ -79,9 +79,9 @@ namespace EmulationBase
         private void IOP_Button_MouseDown(object sender, MouseButtonEventArgs e)
         {
             IOP_Expanded = !IOP_Expanded;
-            // Casts assume every node of type "GroupControlNode" hosts this control; any other
+            // Casts assume every node of type "SdGc3000T" hosts this control; any other
             // control there throws InvalidCastException.
-            foreach (Node n in Nodes.theNodes.Where(n => n.typename == "GroupControlNode"))
+            foreach (Node n in Nodes.theNodes.Where(n => n.typename == "SdGc3000T"))
             {
                 ((UserControlGroupcontroller)n.theControl).IOP_Region.Height = IOP_Expanded ? double.NaN : IOP_Button.Height;
             }
@@ -92,7 +92,7 @@ namespace EmulationBase
         private void MOP_Button_MouseDown(object sender, MouseButtonEventArgs e)
         {
             MOP_Expanded = !MOP_Expanded;
-            foreach (Node n in Nodes.theNodes.Where(n => n.typename == "GroupControlNode"))
+            foreach (Node n in Nodes.theNodes.Where(n => n.typename == "SdGc3000T"))
             {
                 ((UserControlGroupcontroller)n.theControl).MOP_Region.Height = MOP_Expanded ? double.NaN : MOP_Button.Height;
             }

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using nsGeneralClass;
 
 namespace EmulationBase
 {

@@ -3,11 +3,8 @@ using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
 using System.ComponentModel;
-using System.Windows.Controls.DataVisualization;
-using System.Windows.Controls.DataVisualization.Charting;
 using System.Windows.Threading;
 using Newtonsoft.Json;
-using nsGeneralClass;
 
 namespace EmulationBase
 {

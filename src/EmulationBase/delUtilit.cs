@@ -6,15 +6,14 @@ namespace EmulationBase
         write
     }
 
-    public enum CheckboxWithPicsMode
+    /// <summary>
+    /// What the load distribution asks of a genset, as shown on its panel.
+    /// </summary>
+    public enum eWish
     {
-        nothing,
-        Alarm,
-        Breaker,
-        Breaker_horizontal,
-        Automode,
-        LDSS,
-        Connection
+        STOP = -1,
+        DONTCARE = 0,
+        START = 1
     }
 
     /// <summary>

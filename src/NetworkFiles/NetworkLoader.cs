@@ -24,6 +24,7 @@ using Telegrams.Group;
 using Telegrams.Ldss;
 using Telegrams.Primary6011;
 using Telegrams.Secondary6011;
+using Telegrams.Bare;
 using sim_GC3000XT;
 
 namespace NetworkFiles

@@ -16,12 +16,12 @@ namespace EmulationBase.Properties {
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public string JSONFilename {
+        public string SystemConfigString {
             get {
-                return ((string)(this["JSONFilename"]));
+                return ((string)(this["SystemConfigString"]));
             }
             set {
-                this["JSONFilename"] = value;
+                this["SystemConfigString"] = value;
             }
         }
         
@@ -88,36 +88,36 @@ namespace EmulationBase.Properties {
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("1")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public double ZOOMFACTOR {
+        public double Zoom {
             get {
-                return ((double)(this["ZOOMFACTOR"]));
+                return ((double)(this["Zoom"]));
             }
             set {
-                this["ZOOMFACTOR"] = value;
+                this["Zoom"] = value;
             }
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("800")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public double SIZE_X {
+        public double Width {
             get {
-                return ((double)(this["SIZE_X"]));
+                return ((double)(this["Width"]));
             }
             set {
-                this["SIZE_X"] = value;
+                this["Width"] = value;
             }
         }
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("500")]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public double SIZE_Y {
+        public double Height {
             get {
-                return ((double)(this["SIZE_Y"]));
+                return ((double)(this["Height"]));
             }
             set {
-                this["SIZE_Y"] = value;
+                this["Height"] = value;
             }
         }
         

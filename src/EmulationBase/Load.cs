@@ -1,0 +1,52 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace EmulationBase
+{
+    /// <summary>
+    /// A consumer whose load is set on its spinner.
+    /// </summary>
+    public class Load : Node
+    {
+        public para_int LoadValue;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Load()
+        {
+            theControl = new UserControlLoad();
+
+            PARAMETER_INTE("Load", ref LoadValue, ((UserControlLoad)theControl).numericUpDownLoad);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override Delegatedata ReceivedByDelegate(Delegatedata data)
+        {
+            // Incoming telegrams are ignored.
+            Delegatedata result = null;
+
+            return result;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void initVisu(string name, Thickness margin)
+        {
+            base.initVisu(name, margin);
+            ((UserControlLoad)theControl).name = name;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void setTooltip(Control ctrl, string tooltipText)
+        {
+            // A checkboxWithPics shows its tooltip on its image.
+            if (ctrl.GetType() == typeof(checkboxWithPics))
+            {
+                ((checkboxWithPics)ctrl).theImage.ToolTip = tooltipText;
+            }
+            else
+            {
+                ctrl.ToolTip = tooltipText;
+            }
+        }
+    }
+}

@@ -1,0 +1,52 @@
+using System.Runtime.CompilerServices;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace EmulationBase
+{
+    /// <summary>
+    /// The mains connection, switched by its breaker.
+    /// </summary>
+    public class Mains : Node
+    {
+        public para_bool Breakerstate;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Mains()
+        {
+            theControl = new UserControlMains();
+
+            PARAMETER_BOOL("Breakerstate", ref Breakerstate, ((UserControlMains)theControl).checkboxWithPicsBreakerstate);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override Delegatedata ReceivedByDelegate(Delegatedata data)
+        {
+            // Incoming telegrams are ignored.
+            Delegatedata result = null;
+
+            return result;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void initVisu(string name, Thickness margin)
+        {
+            base.initVisu(name, margin);
+            ((UserControlMains)theControl).name = name;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void setTooltip(Control ctrl, string tooltipText)
+        {
+            // A checkboxWithPics shows its tooltip on its image.
+            if (ctrl.GetType() == typeof(checkboxWithPics))
+            {
+                ((checkboxWithPics)ctrl).theImage.ToolTip = tooltipText;
+            }
+            else
+            {
+                ctrl.ToolTip = tooltipText;
+            }
+        }
+    }
+}
