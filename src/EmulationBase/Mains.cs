@@ -34,19 +34,5 @@ namespace EmulationBase
             base.initVisu(name, margin);
             ((UserControlMains)theControl).name = name;
         }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override void setTooltip(Control ctrl, string tooltipText)
-        {
-            // A checkboxWithPics shows its tooltip on its image.
-            if (ctrl.GetType() == typeof(checkboxWithPics))
-            {
-                ((checkboxWithPics)ctrl).theImage.ToolTip = tooltipText;
-            }
-            else
-            {
-                ctrl.ToolTip = tooltipText;
-            }
-        }
     }
 }

@@ -42,7 +42,22 @@ namespace EmulationBase
         public para_int onscreenindex;
 
         public abstract Delegatedata ReceivedByDelegate(Delegatedata data);
-        public abstract void setTooltip(Control ctrl,string tooltipText);
+
+        /// <summary>
+        /// A checkboxWithPics shows its tooltip on its image; any other control gets it directly.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void setTooltip(Control ctrl, string tooltipText)
+        {
+            if (ctrl.GetType() == typeof(checkboxWithPics))
+            {
+                ((checkboxWithPics)ctrl).theImage.ToolTip = tooltipText;
+            }
+            else
+            {
+                ctrl.ToolTip = tooltipText;
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Node()
