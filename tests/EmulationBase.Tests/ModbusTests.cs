@@ -20,6 +20,10 @@ namespace EmulationBase.Tests
         // The server keeps one callback for the process, so one server serves every test here.
         static int StartServer()
         {
+            // The accept loop blocks a pool thread for good; enough threads stay for the socket
+            // and pipe callbacks of every test.
+            ThreadPool.GetMinThreads(out int workers, out int ports);
+            ThreadPool.SetMinThreads(Math.Max(workers, 8), Math.Max(ports, 8));
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int freePort = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -80,12 +84,16 @@ namespace EmulationBase.Tests
         {
             using var client = Connect();
             var stream = client.GetStream();
+            stream.ReadTimeout = 5000;
+            var reply = new byte[64];
+            // A first answered request makes sure the server is reading this connection, so the
+            // frames below arrive one at a time.
+            stream.Write(new byte[] { 0, 1, 0, 0, 0, 6, 1, 3, 0, 5, 0, 1 });
+            Assert.Equal(11, stream.Read(reply, 0, reply.Length));
             // read 1 register at address 5: transaction 0x0102 with protocol id 1, then 0x0304 with 0
             stream.Write(new byte[] { 1, 2, 0, 1, 0, 6, 1, 3, 0, 5, 0, 1 });
             Thread.Sleep(300);
             stream.Write(new byte[] { 3, 4, 0, 0, 0, 6, 1, 3, 0, 5, 0, 1 });
-            stream.ReadTimeout = 5000;
-            var reply = new byte[64];
             int count = stream.Read(reply, 0, reply.Length);
             Assert.Equal(new byte[] { 3, 4, 0, 0, 0, 5, 1, 3, 2, 0, 16 }, reply.Take(count));
         }

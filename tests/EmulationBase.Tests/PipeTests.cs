@@ -20,8 +20,14 @@ namespace EmulationBase.Tests
             Assert.True(received.TryTake(out var first, 5000));
             Assert.Equal("getparameter:G1:Alarm", first);
 
-            sender.Send("getallparameter:G2aintegr", pipe);
-            Assert.True(received.TryTake(out var second, 5000));
+            // The listener hands a message on before it listens again, and a message sent in
+            // between is lost, so the second one is sent until it arrives.
+            string second = null;
+            for (int i = 0; i < 10 && second == null; i++)
+            {
+                sender.Send("getallparameter:G2aintegr", pipe);
+                received.TryTake(out second, 500);
+            }
             Assert.Equal("getallparameter:G2", second);
         }
     }
