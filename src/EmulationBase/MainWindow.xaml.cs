@@ -865,7 +865,7 @@ namespace EmulationBase {
 
                 if (setupWindow.want_RESET) {
                     System.Threading.Thread.Sleep(200);
-                    System.Diagnostics.Process.Start(System.Reflection.Assembly.GetExecutingAssembly().Location);
+                    System.Diagnostics.Process.Start(Environment.ProcessPath);
                     Close();
                 }
 
