@@ -44,7 +44,8 @@ namespace EmulationBase
         public abstract Delegatedata ReceivedByDelegate(Delegatedata data);
 
         /// <summary>
-        /// A checkboxWithPics shows its tooltip on its image; any other control gets it directly.
+        /// Only an exact checkboxWithPics shows its tooltip on its image; any other control,
+        /// including types derived from it, gets it directly.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void setTooltip(Control ctrl, string tooltipText)
