@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
+using System.Windows.Controls;
 using TelegramVariants;
 
 namespace EmulationBase
@@ -67,6 +68,21 @@ namespace EmulationBase
         {
             base.initVisu(name, margin);
             ((UserControlDynamicTie)theControl).name = name;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void setTooltip(Control ctrl, string tooltipText)
+        {
+            // The exact-type check means subclasses of checkboxWithPics get the tooltip on the
+            // control itself, not on its image.
+            if (ctrl.GetType() == typeof(checkboxWithPics))
+            {
+                ((checkboxWithPics)ctrl).theImage.ToolTip = tooltipText;
+            }
+            else
+            {
+                ctrl.ToolTip = tooltipText;
+            }
         }
     }
 }

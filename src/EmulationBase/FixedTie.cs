@@ -1,5 +1,6 @@
 using System.Runtime.CompilerServices;
 using System.Windows;
+using System.Windows.Controls;
 using TelegramVariants;
 
 namespace EmulationBase
@@ -61,6 +62,21 @@ namespace EmulationBase
         {
             base.initVisu(name, margin);
             ((UserControlFixedTie)theControl).name = name;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void setTooltip(Control ctrl, string tooltipText)
+        {
+            // Only an exact checkboxWithPics gets the tooltip on its image; any other control,
+            // including derived types, gets it directly.
+            if(ctrl.GetType()==typeof(checkboxWithPics))
+            {
+                ((checkboxWithPics)ctrl).theImage.ToolTip = tooltipText;
+            }
+            else
+            {
+                ctrl.ToolTip = tooltipText;
+            }
         }
     }
 }
