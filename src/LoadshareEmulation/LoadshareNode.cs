@@ -367,38 +367,37 @@ namespace LoadshareEmulation
                     LoadSharingTelegrams.LoadshareTelegram loadshareTelegram;
                     loadshareTelegram = (LoadSharingTelegrams.LoadshareTelegram)e.telegram;
 
-                    // The receiving node's NodeId picks the row and the sender's sub-level ID
-                    // picks the column, so a LoadshareTelegram from any node lands in this node's
-                    // own row. NodeId must be 1 or more, or the index is -1 and the write throws.
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].ActivePower_kW = loadshareTelegram.loadshareData.ActivePower_kW;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].lActivePower_W = loadshareTelegram.loadshareData.lActivePower_W;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].lReactivePower_VA = loadshareTelegram.loadshareData.lReactivePower_VA;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].ParaCRC = loadshareTelegram.loadshareData.ParaCRC;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].RatedActivePower_kW = loadshareTelegram.loadshareData.RatedActivePower_kW;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].ActiveLoadFactor = loadshareTelegram.loadshareData.ActiveLoadFactor;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].RatedReactivePower_kVA = loadshareTelegram.loadshareData.RatedReactivePower_kVA;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].ReactiveLoadFactor = loadshareTelegram.loadshareData.ReactiveLoadFactor;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].ReactivePower_kVA = loadshareTelegram.loadshareData.ReactivePower_kVA;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].sMaintenanceDays = loadshareTelegram.loadshareData.sMaintenanceDays;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].sMaintenanceHours = loadshareTelegram.loadshareData.sMaintenanceHours;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].ucControlSlow2 = loadshareTelegram.loadshareData.ucControlSlow2;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].ucLSIValue = loadshareTelegram.loadshareData.ucLSIValue;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].ucNeutralInterlocking = loadshareTelegram.loadshareData.ucNeutralInterlocking;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].ulHoursofOperation = loadshareTelegram.loadshareData.ulHoursofOperation;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].ulRatedActivePower_01kW = loadshareTelegram.loadshareData.ulRatedActivePower_01kW;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].ulReactivePowerRated_01kVA = loadshareTelegram.loadshareData.ulReactivePowerRated_01kVA;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].usControlFast0 = loadshareTelegram.loadshareData.usControlFast0;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].usControlMedium0 = loadshareTelegram.loadshareData.usControlMedium0;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].usControlMedium1 = loadshareTelegram.loadshareData.usControlMedium1;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].usControlSlow1 = loadshareTelegram.loadshareData.usControlSlow1;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].usIdentifier = loadshareTelegram.loadshareData.usIdentifier;
-                    simulator.stLoadshareData_ptr[NodeId.Value - 1, e.telegram.Sublevel_0Based_DeviceID].Valid_Data = loadshareTelegram.loadshareData.Valid_Data;
+                    // The sender's main-level ID picks the row and its sub-level ID the column, so
+                    // each sender fills its own slot of the shared table.
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].ActivePower_kW = loadshareTelegram.loadshareData.ActivePower_kW;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].lActivePower_W = loadshareTelegram.loadshareData.lActivePower_W;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].lReactivePower_VA = loadshareTelegram.loadshareData.lReactivePower_VA;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].ParaCRC = loadshareTelegram.loadshareData.ParaCRC;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].RatedActivePower_kW = loadshareTelegram.loadshareData.RatedActivePower_kW;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].ActiveLoadFactor = loadshareTelegram.loadshareData.ActiveLoadFactor;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].RatedReactivePower_kVA = loadshareTelegram.loadshareData.RatedReactivePower_kVA;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].ReactiveLoadFactor = loadshareTelegram.loadshareData.ReactiveLoadFactor;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].ReactivePower_kVA = loadshareTelegram.loadshareData.ReactivePower_kVA;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].sMaintenanceDays = loadshareTelegram.loadshareData.sMaintenanceDays;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].sMaintenanceHours = loadshareTelegram.loadshareData.sMaintenanceHours;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].ucControlSlow2 = loadshareTelegram.loadshareData.ucControlSlow2;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].ucLSIValue = loadshareTelegram.loadshareData.ucLSIValue;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].ucNeutralInterlocking = loadshareTelegram.loadshareData.ucNeutralInterlocking;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].ulHoursofOperation = loadshareTelegram.loadshareData.ulHoursofOperation;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].ulRatedActivePower_01kW = loadshareTelegram.loadshareData.ulRatedActivePower_01kW;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].ulReactivePowerRated_01kVA = loadshareTelegram.loadshareData.ulReactivePowerRated_01kVA;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].usControlFast0 = loadshareTelegram.loadshareData.usControlFast0;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].usControlMedium0 = loadshareTelegram.loadshareData.usControlMedium0;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].usControlMedium1 = loadshareTelegram.loadshareData.usControlMedium1;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].usControlSlow1 = loadshareTelegram.loadshareData.usControlSlow1;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].usIdentifier = loadshareTelegram.loadshareData.usIdentifier;
+                    simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].Valid_Data = loadshareTelegram.loadshareData.Valid_Data;
                     break;
                 case "etUoWp8DIUVKthvGOm":
                     Telegrams.Loadshare.LoadshareTelegram loadshareDataTelegram;
                     loadshareDataTelegram = (Telegrams.Loadshare.LoadshareTelegram)e.telegram;
 
-                    // Unlike the case above, the row comes from the sender's own main-level ID, so
+                    // As in the case above, the row comes from the sender's own main-level ID, so
                     // each sender fills its own row of the shared table.
                     simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].ActivePower_kW = loadshareDataTelegram.LoadshareData.ActivePower_kW;
                     simulator.stLoadshareData_ptr[e.telegram.Mainlevel_0Based_DeviceID, e.telegram.Sublevel_0Based_DeviceID].lActivePower_W = loadshareDataTelegram.LoadshareData.lActivePower_W;
@@ -1276,31 +1275,37 @@ namespace LoadshareEmulation
                     }
                 } while (found == true);
 
-                // Follows this node's own leader chain upward. Because the list is iterated once
-                // in order, leaders that appear earlier in the list than their follower are
-                // missed.
+                // Follows this node's own leader chain upward. The list is scanned again from the
+                // start for each next leader, so a leader earlier in the list is found too.
                 string leaderName = IsGroupLeader ? GroupLeaderName : "";
 
-                foreach (EmulationBase.Node node in Nodes.theNodes.Where(candidate => (candidate.typename == ResourceStrings.StringTable.enDajrhNLN(6502))))
+                do
                 {
-                    LoadshareNode member = (LoadshareNode)node;
+                    found = false;
 
-                    if (member.name == leaderName)
+                    foreach (EmulationBase.Node node in Nodes.theNodes.Where(candidate => (candidate.typename == ResourceStrings.StringTable.enDajrhNLN(6502))))
                     {
-                        if (result.Item1.Contains(member.name))
+                        LoadshareNode member = (LoadshareNode)node;
+
+                        if (member.name == leaderName)
                         {
+                            if (result.Item1.Contains(member.name))
+                            {
+                                break;
+                            }
+
+                            result.Item1.Add(member.name);
+                            if (member.NodeId.Value < result.Item2)
+                            {
+                                result = new Tuple<List<string>, int>(result.Item1, member.NodeId.Value);
+                            }
+
+                            leaderName = member.IsGroupLeader ? member.GroupLeaderName : "";
+                            found = true;
                             break;
                         }
-
-                        result.Item1.Add(member.name);
-                        if (member.NodeId.Value < result.Item2)
-                        {
-                            result = new Tuple<List<string>, int>(result.Item1, member.NodeId.Value);
-                        }
-
-                        leaderName = member.IsGroupLeader ? member.GroupLeaderName : "";
                     }
-                }
+                } while (found == true);
             }
 
             return result;

@@ -20,6 +20,7 @@ namespace ModbusClientLibrary
 		/// </summary>
 		public static void Connect(string hostname, int servicePort)
 		{
+			Client?.Close();
 			Client = new TcpClient(hostname, servicePort);
 			networkStream = Client.GetStream();
 		}
@@ -166,9 +167,12 @@ namespace ModbusClientLibrary
 		{
 			rec_bytes = new byte[Client.ReceiveBufferSize];
 			int bytes_count = 0;
-			if (networkStream.DataAvailable)
+			int read = 0;
+			// Waits for the reply and reads on until the length in its header is complete.
+			while ((bytes_count < 6 || bytes_count < 6 + rec_bytes[4] * 256 + rec_bytes[5])
+				&& (read = networkStream.Read(rec_bytes, bytes_count, Client.ReceiveBufferSize - bytes_count)) > 0)
 			{
-				bytes_count = networkStream.Read(rec_bytes, 0, Client.ReceiveBufferSize);
+				bytes_count += read;
 			}
 			return bytes_count;
 		}

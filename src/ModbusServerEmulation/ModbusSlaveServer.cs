@@ -60,6 +60,8 @@ namespace ModbusServerEmulation
 			catch (Exception e)
 			{
 				Console.WriteLine(e.ToString());
+				listener.Close();
+				throw;
 			}
 
 			
@@ -88,8 +90,17 @@ namespace ModbusServerEmulation
 			EmulationBase.StateObject state = (EmulationBase.StateObject)ar.AsyncState;
 			Socket handler = state.workSocket;
 
-			// Read data from the client socket. 
-			int bytesRead = handler.EndReceive(ar);
+			// Read data from the client socket. A connection the client has reset ends here.
+			int bytesRead;
+			try
+			{
+				bytesRead = handler.EndReceive(ar);
+			}
+			catch (SocketException)
+			{
+				handler.Close();
+				return;
+			}
 
 			if (bytesRead > 0)
 			{
@@ -187,6 +198,10 @@ namespace ModbusServerEmulation
 
 
 			}
+			else
+			{
+				handler.Close();
+			}
 		}
 
 		static void SendCallback(IAsyncResult ar)
@@ -230,6 +245,8 @@ namespace ModbusServerEmulation
 					case 6:
 						if (bytes_count != 12) return null;
 						packer.E0wMafrrr9 = bytes[8] * 256 + bytes[9];
+						// The reply echoes the written value from Quantity's place.
+						packer.Quantity = bytes[10] * 256 + bytes[11];
 						packer.Values.Add(bytes[10] * 256 + bytes[11]);
 						break;
 

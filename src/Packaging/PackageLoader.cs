@@ -31,6 +31,7 @@ namespace Packaging
                 if (!File.Exists(a))
                     return "Eine Neue Firmware für das Gerät wurde nicht gefunden.";
                 string b = "";
+                boardNumber = softwareVersion = hardwareVersion = "";
                 var f = new StreamReader(File.OpenRead(a));
                 while (!f.EndOfStream)
                 {
@@ -50,8 +51,7 @@ namespace Packaging
                     }
                 }
                 f.Close();
-                // Stops with a message unless all three keys were found. The fields are static and
-                // never cleared, so a value read by an earlier call also counts.
+                // Stops with a message unless all three keys were found in this package.
                 if (boardNumber == "" || softwareVersion == "" || hardwareVersion == "")
                     return "Eine Neue Firmware für das Gerät wurde nicht gefunden.";
 
@@ -100,7 +100,7 @@ namespace Packaging
         }
 
         /// <summary>
-        /// Empty until a package with all three keys has been read.
+        /// The value from the last version file read, empty when that file lacked it.
         /// </summary>
         public static string GetConfigValueOne()
         {

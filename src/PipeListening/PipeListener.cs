@@ -73,19 +73,20 @@ namespace PipeListening
                 {
                     message = message.Substring(0, found);
                 }
-                // This throws if no handler is registered; the catch then stops listening because
-                // StartListening is skipped.
+                // This throws if no handler is registered; the catch then drops the message.
                 messageReceived(message);
 
                 pipeServer.Close();
                 pipeServer = null;
 
-                // Re-arms the listener for the next client; any earlier exception skips this and
-                // listening ends.
+                // Re-arms the listener for the next client.
                 StartListening();
             }
             catch (Exception e)
             {
+                // A failed message is dropped; the pipe is closed and listening goes on.
+                ((NamedPipeServerStream) iar.AsyncState).Close();
+                StartListening();
             }
         }
     }

@@ -15,10 +15,11 @@ namespace PipeMessaging
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Send(string m, string pipe, int waitSec=1000)
         {
+            NamedPipeClientStream stPipeClient = null;
             try
             {
                 // waitSec is passed to Connect as milliseconds, so the default waits one second.
-                var stPipeClient = new NamedPipeClientStream(".", pipe, PipeDirection.Out, PipeOptions.Asynchronous);
+                stPipeClient = new NamedPipeClientStream(".", pipe, PipeDirection.Out, PipeOptions.Asynchronous);
                 // If no server connects within the timeout, the exception is swallowed and the
                 // message is dropped.
                 stPipeClient.Connect(waitSec);
@@ -27,6 +28,7 @@ namespace PipeMessaging
             }
             catch(Exception e)
             {
+                stPipeClient?.Dispose();
             }
         }
 
@@ -42,7 +44,10 @@ namespace PipeMessaging
                 stPipeClient.Close();
                 stPipeClient.Dispose();
             }
-            catch (Exception e) {}
+            catch (Exception e)
+            {
+                ((NamedPipeClientStream) res.AsyncState).Dispose();
+            }
         }
     }
 }

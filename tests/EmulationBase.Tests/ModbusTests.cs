@@ -41,17 +41,6 @@ namespace EmulationBase.Tests
             }
         }
 
-        static T Await<T>(Func<T> poll) where T : class
-        {
-            for (int i = 0; i < 100; i++)
-            {
-                var result = poll();
-                if (result != null) return result;
-                Thread.Sleep(50);
-            }
-            return null;
-        }
-
         [Fact]
         public void ReadsAndWritesHoldingRegistersThroughTheCallback()
         {
@@ -61,7 +50,8 @@ namespace EmulationBase.Tests
             {
                 while (calls.TryDequeue(out _)) { }
                 var read = ModbusMaster.ReadHoldingRegisters(1, 10, 3);
-                var answer = Await(() => ModbusMaster.ReceiveRegisterValues(read));
+                // The reply is read right after the request, before the server has answered.
+                var answer = ModbusMaster.ReceiveRegisterValues(read);
                 Assert.NotNull(answer);
                 Assert.Equal(new List<int> { 31, 34, 37 }, answer.Values);
                 Assert.Equal(new[] { 10, 11, 12 }, calls.Select(c => c.address));
@@ -69,7 +59,7 @@ namespace EmulationBase.Tests
 
                 while (calls.TryDequeue(out _)) { }
                 var write = ModbusMaster.WriteMultipleRegisters(1, 200, new List<int> { 7, 65535 }, 2);
-                Assert.NotNull(Await(() => ModbusMaster.ValidateWriteResponse(write)));
+                Assert.NotNull(ModbusMaster.ValidateWriteResponse(write));
                 Assert.Equal(new[] { (200, 7), (201, 65535) }, calls.Select(c => (c.address, c.value)));
                 Assert.All(calls, c => Assert.Equal(CallbackCommand.write, c.command));
             }
@@ -96,6 +86,37 @@ namespace EmulationBase.Tests
             stream.Write(new byte[] { 3, 4, 0, 0, 0, 6, 1, 3, 0, 5, 0, 1 });
             int count = stream.Read(reply, 0, reply.Length);
             Assert.Equal(new byte[] { 3, 4, 0, 0, 0, 5, 1, 3, 2, 0, 16 }, reply.Take(count));
+        }
+
+        [Fact]
+        public void EchoesASingleRegisterWrite()
+        {
+            using var client = Connect();
+            var stream = client.GetStream();
+            stream.ReadTimeout = 5000;
+            // write 0x1234 into register 7
+            var request = new byte[] { 0, 9, 0, 0, 0, 6, 1, 6, 0, 7, 0x12, 0x34 };
+            stream.Write(request);
+            var reply = new byte[64];
+            Assert.Equal(request, reply.Take(stream.Read(reply, 0, reply.Length)));
+        }
+
+        [Fact]
+        public void ServesOnAfterAClientResetsItsConnection()
+        {
+            var dropped = Connect();
+            // A zero linger time makes Close reset the connection while the server waits for data.
+            dropped.Client.LingerState = new LingerOption(true, 0);
+            Thread.Sleep(200);
+            dropped.Client.Close();
+            Thread.Sleep(200);
+
+            using var client = Connect();
+            var stream = client.GetStream();
+            stream.ReadTimeout = 5000;
+            stream.Write(new byte[] { 0, 1, 0, 0, 0, 6, 1, 3, 0, 5, 0, 1 });
+            var reply = new byte[64];
+            Assert.Equal(11, stream.Read(reply, 0, reply.Length));
         }
     }
 }
