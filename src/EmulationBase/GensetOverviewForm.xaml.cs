@@ -109,11 +109,13 @@ namespace EmulationBase
             // Fires on the UI thread every second, so the handler can change controls directly.
             dispatcherTimer1.Interval = new TimeSpan(0, 0, 0, 1);
             dispatcherTimer1.Start();
+            Closed += (sender, args) => dispatcherTimer1.Stop();
         }
 
         void DispatcherTimer_Tick(object e, EventArgs o)
         {
-            List<int> segmentNumbers = new List<int>();
+            // The segment number of each group that has a matching node, by column.
+            SortedDictionary<int, int> segmentNumbers = new SortedDictionary<int, int>();
 
             int iCol = 1;
             foreach (var kvp in Nodes.theNodes_grouped)
@@ -125,7 +127,7 @@ namespace EmulationBase
                 foreach (var node in kvp.Value.Where(p => p.typename == "Bv2uwpWRNcXDZNErUP"))
                 {
                     s = (((LoadshareNode)node).GetLdssOverview());
-                    segmentNumbers.Add(((LoadshareNode)node).SegmentNumber.Value);
+                    segmentNumbers.Add(iCol, ((LoadshareNode)node).SegmentNumber.Value);
                     break;
                 }
 
@@ -195,11 +197,13 @@ namespace EmulationBase
             //A segment number repeated from the previous group is shown greyed out:
             int assetnum_prev = -1;
             iCol = 1;
-            // Numbers fill the labels in order, one for each group that had a matching node. A
-            // value equal to the last distinct number shown is greyed out. For example, 3,3,4
-            // shows green, grey, green.
-            foreach (var assetnum in segmentNumbers)
+            // Each number goes to the label of its group's column; a group without a matching
+            // node keeps its label. A value equal to the last distinct number shown is greyed
+            // out. For example, 3,3,4 shows green, grey, green.
+            foreach (var columnNumber in segmentNumbers)
             {
+                iCol = columnNumber.Key;
+                int assetnum = columnNumber.Value;
                 segmentLabels[iCol - 1].Content = assetnum.ToString();
                 if (assetnum == assetnum_prev)
                 {

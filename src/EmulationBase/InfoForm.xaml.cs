@@ -11,7 +11,7 @@ namespace EmulationBase
             InitializeComponent();
         }
 
-        public string version { set { labelVersion.Text = "Simulator Ver: 1.8.1.6" + value; } }
+        public string version { set { labelVersion.Text = "Simulator Ver: " + value; } }
         public string handoff { set { labelHandoff.Text = "Handoff Simulator Ver: " + value; } }
 
         public Dictionary<int, int[]> Libraries

@@ -94,12 +94,13 @@ namespace EmulationBase {
             Authorized = License.VerifyLicense(); 
 
             string setupSetting = "";
-            // Element 0 of the argument array is the program path. With no further argument, the
-            // config path and the visualization flag come from settings. Otherwise the first
-            // argument is taken as the config path, and the current flag is stored.
-            if (argcmd.Count() < 2) {
+            // Element 0 of the argument array is the program path. With no further argument, or
+            // only --noVisu, the config path and the visualization flag come from settings, and
+            // --noVisu turns the panels off. Otherwise the first argument is taken as the config
+            // path, and the current flag is stored.
+            if (argcmd.Count() < 2 || argcmd[1] == "--noVisu") {
                 setupSetting = Properties.Settings.Default["SystemConfigString"].ToString();
-                VISUALIZATION = Properties.Settings.Default["Visualization"].ToString() != "";
+                VISUALIZATION = VISUALIZATION && Properties.Settings.Default["Visualization"].ToString() != "";
             } else {
                 setupSetting = argcmd[1];
                 Properties.Settings.Default["Visualization"] = (VISUALIZATION ? "True" : "");
@@ -267,8 +268,10 @@ namespace EmulationBase {
                     quad_bytes[2] = byte.Parse(quad[2]);
                     quad_bytes[3] = byte.Parse(quad[3]);
 
-                    // The callback handles both reads and writes, despite its name.
-                    ModbusSlaveServer.StartServer(new Func<CallbackData, int>(_readholdingregister), quad_bytes, 502);
+                    // The callback handles both reads and writes, despite its name. A server that
+                    // cannot start, e.g. on a port in use, is reported.
+                    ModbusSlaveServer.StartServer(new Func<CallbackData, int>(_readholdingregister), quad_bytes, 502)
+                        .ContinueWith(t => MessageBox.Show(t.Exception.InnerException.Message), System.Threading.Tasks.TaskContinuationOptions.OnlyOnFaulted);
                 } catch {
                 }
             }
@@ -703,8 +706,11 @@ namespace EmulationBase {
             // Set the initial value of the slider based on the saved configuration
             uiScaleSlider.Value = Zoomfactor;
 
-            Width = FormWidth;
-            Height = FormHeight;
+            // Without visualization the window keeps the small strip set in the constructor.
+            if (VISUALIZATION) {
+                Width = FormWidth;
+                Height = FormHeight;
+            }
 
             // A negative stored position is clamped to 0 so the window opens on screen.
             if(FormTop >= 0 )

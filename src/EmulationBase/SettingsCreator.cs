@@ -136,8 +136,8 @@ namespace EmulationBase
           string valueType = s[1];
           if (valueType == ResourceStrings.StringTable.enDajrhNLN(24632))
           {
-            // Only the float branch parses culture-invariantly and passes no path argument.
-            InvokeMethod(settings, ResourceStrings.StringTable.enDajrhNLN(24738), new object[] { float.Parse(value, System.Globalization.CultureInfo.InvariantCulture) });
+            // Only the float branch parses culture-invariantly.
+            InvokeMethod(settings, ResourceStrings.StringTable.enDajrhNLN(24738), new object[] { s[0], float.Parse(value, System.Globalization.CultureInfo.InvariantCulture) });
           }
           else if (valueType == ResourceStrings.StringTable.enDajrhNLN(24652))
           {
@@ -184,7 +184,7 @@ namespace EmulationBase
       return "";
     }
 
-    public static void saveNodeAsWSET(Node nd, string targetfilename)
+    public static string saveNodeAsWSET(Node nd, string targetfilename)
     {
       // Keys whose first word is not a decimal or prefixed hex number are skipped.
       foreach (var ps in nd.Parameters.Parameters_fromName)
@@ -205,7 +205,7 @@ namespace EmulationBase
 
       }
 
-      SaveToFile(targetfilename);
+      return SaveToFile(targetfilename);
     }
 
 

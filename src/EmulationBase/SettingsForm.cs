@@ -110,6 +110,10 @@ namespace EmulationBase
 
         private void startbutton(object sender, RoutedEventArgs e)
         {
+            // One worker at a time: the workers share the static fields and the temp folder.
+            if (bg != null && bg.IsBusy)
+                return;
+
             genset = new List<string>();
 
             // The ticked names are copied into plain lists on the UI thread because the worker
@@ -255,7 +259,10 @@ namespace EmulationBase
                 // writes no file but still advances the progress.
                 foreach (Node n in Nodes.theNodes.Where(x => x.name == str))
                 {
-                    SettingsCreator.saveNodeAsWSET(n,System.IO.Path.Combine(_targetdirectory,prefix +"_"+ n.name+".wset"));
+                    string message = SettingsCreator.saveNodeAsWSET(n,System.IO.Path.Combine(_targetdirectory,prefix +"_"+ n.name+".wset"));
+                    // A file that cannot be written ends the worker with that error.
+                    if (message != "")
+                        throw new IOException(message);
                     break;
                 }
                 counter++;
@@ -308,10 +315,15 @@ namespace EmulationBase
                      sb[i1] = ' ';
                      string mp =sb.ToString();
 
+                     // Each step needs the one before it, so the first error stops and is shown.
                      message = SettingsCreator.init_Database(Path.Combine(Packaging.PackageLoader.GetPrimaryFilePath(), "temp.db"));
-                     message = SettingsCreator.init_Coderfile(Path.Combine(Packaging.PackageLoader.GetPrimaryFilePath(), "temp.codef"));
-                     message =SettingsCreator.init_Settings(mp, Packaging.PackageLoader.GetPrimaryFilePath(), new string[0]);
-                     returnValue = true;
+                     if (message == "")
+                         message = SettingsCreator.init_Coderfile(Path.Combine(Packaging.PackageLoader.GetPrimaryFilePath(), "temp.codef"));
+                     if (message == "")
+                         message =SettingsCreator.init_Settings(mp, Packaging.PackageLoader.GetPrimaryFilePath(), new string[0]);
+                     if (message != "")
+                         MessageBox.Show(message);
+                     returnValue = (message == "");
                 }
             }
     
@@ -349,7 +361,9 @@ namespace EmulationBase
         private void bw_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Runs on the UI thread after the worker ends, whether it finished, aborted, or
-            // stopped early on a bad package.
+            // stopped early on a bad package or an error, which is shown first.
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
             Hide();
         }
 

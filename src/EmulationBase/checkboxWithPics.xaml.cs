@@ -112,7 +112,7 @@ namespace EmulationBase
 
         /// <summary>
         /// This runs on each Loaded event, which can happen more than once for the same control.
-        /// The image is then reset to the off picture for the current mode.
+        /// The image is then set to the picture of the current mode and Checked state.
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
@@ -144,22 +144,22 @@ namespace EmulationBase
             switch (Mode)
             {
                 case (CheckboxWithPicsMode.Alarm):
-                    theImage.Source = alarmEmptyImage;
+                    theImage.Source = Checked ? alarmCheckedImage : alarmEmptyImage;
                     break;
                 case (CheckboxWithPicsMode.Breaker):
-                    theImage.Source = breakerEmptyImage;
+                    theImage.Source = Checked ? breakerClosedImage : breakerEmptyImage;
                     break;
                 case (CheckboxWithPicsMode.Breaker_horizontal):
-                    theImage.Source = breakerHorizontalEmptyImage;
+                    theImage.Source = Checked ? breakerHorizontalClosedImage : breakerHorizontalEmptyImage;
                     break;
                 case (CheckboxWithPicsMode.Automode):
-                    theImage.Source = automodeImage;
+                    theImage.Source = Checked ? automodeActiveImage : automodeImage;
                     break;
                 case (CheckboxWithPicsMode.LDSS):
-                    theImage.Source = ldssImage;
+                    theImage.Source = Checked ? ldssActiveImage : ldssImage;
                     break;
                 case (CheckboxWithPicsMode.Connection):
-                    theImage.Source = connectionDownImage;
+                    theImage.Source = Checked ? connectionUpImage : connectionDownImage;
                     break;
             }
         }
