@@ -36,17 +36,17 @@ namespace ModbusClientLibrary
 		public static Messages.Packet ReadHoldingRegisters(int address, int offset, int len)
 		{
 			transaction_number++;
-			Messages.Packet packer = new Messages.Packet()
+			Messages.Packet packet = new Messages.Packet()
 			{
-				Unit = transaction_number,
-				Function = address,
-				StartAddress = 0x03,
-				E0wMafrrr9 = offset,
+				TransactionId = transaction_number,
+				UnitId = address,
+				FunctionCode = 0x03,
+				StartAddress = offset,
 				Quantity = len
 			};
 
-			Write(packer);
-			return packer;
+			Write(packet);
+			return packet;
 		}
 
 		public static Messages.Packet ReceiveRegisterValues(Messages.Packet sendPacket)
@@ -55,7 +55,7 @@ namespace ModbusClientLibrary
 			int recvBytesCount = BusTCPRead(out recvBytes);
 			if (recvBytesCount == 9 + 2 * sendPacket.Quantity)
 			{
-				if ((recvBytes[0] * 256 + recvBytes[1]) == sendPacket.Unit)
+				if ((recvBytes[0] * 256 + recvBytes[1]) == sendPacket.TransactionId)
 				{
 					List<int> ll = new List<int>();
 					for (int i = 0; i < sendPacket.Quantity; i++)
@@ -72,18 +72,18 @@ namespace ModbusClientLibrary
 		public static Messages.Packet WriteMultipleRegisters(int address, int offset, List<int> data, int len)
 		{
 			transaction_number++;
-			Messages.Packet packer = new Messages.Packet()
+			Messages.Packet packet = new Messages.Packet()
 			{
-				Unit = transaction_number,
-				Function = address,
-				StartAddress = 0x10,
-				E0wMafrrr9 = offset,
+				TransactionId = transaction_number,
+				UnitId = address,
+				FunctionCode = 0x10,
+				StartAddress = offset,
 				Quantity = len,
 				Values = data
 			};
-			Write(packer);
+			Write(packet);
 
-			return packer;
+			return packet;
 		}
 
 		public static Messages.Packet ValidateWriteResponse(Messages.Packet sendPacket)
@@ -92,7 +92,7 @@ namespace ModbusClientLibrary
 			int readBytesCount = BusTCPRead(out recvBytes);
 			if (readBytesCount == 12)
 			{
-				if ((recvBytes[0] * 256 + recvBytes[1]) == sendPacket.Unit)
+				if ((recvBytes[0] * 256 + recvBytes[1]) == sendPacket.TransactionId)
 				{
 					return sendPacket;
 				}
@@ -104,24 +104,22 @@ namespace ModbusClientLibrary
 		{
 			byte[] bytes = new byte[1024];
 			int count = 0;
-			switch (e.StartAddress)
+			switch (e.FunctionCode)
 			{
 				case 0x03:
-					int subBytesCount = 7;
 					int dataCount = 5;
-					int JzCount = dataCount + 1;
-					int totalCount = subBytesCount + dataCount;
+					int followingLength = dataCount + 1;
 
-					bytes[0] = (byte)((e.Unit & 0xff00) >> 8); //交易碼H	
-					bytes[1] = (byte)(e.Unit & 0x00ff); //交易碼L
+					bytes[0] = (byte)((e.TransactionId & 0xff00) >> 8); //交易碼H	
+					bytes[1] = (byte)(e.TransactionId & 0x00ff); //交易碼L
 					bytes[2] = 0x00;
 					bytes[3] = 0x00; //送信プロトコルは固定値0
-					bytes[4] = (byte)((JzCount & 0xff00) >> 8); //後続データ長H
-					bytes[5] = (byte)(JzCount & 0x00ff); //後続データ長L
-					bytes[6] = (byte)(e.Function); //設備ID
-					bytes[7] = (byte)(e.StartAddress); //機能コード 読取
-					bytes[8] = (byte)((e.E0wMafrrr9 & 0xff00) >> 8); //レジスタアドレスH
-					bytes[9] = (byte)(e.E0wMafrrr9 & 0x00ff); //レジスタアドレスL
+					bytes[4] = (byte)((followingLength & 0xff00) >> 8); //後続データ長H
+					bytes[5] = (byte)(followingLength & 0x00ff); //後続データ長L
+					bytes[6] = (byte)(e.UnitId); //設備ID
+					bytes[7] = (byte)(e.FunctionCode); //機能コード 読取
+					bytes[8] = (byte)((e.StartAddress & 0xff00) >> 8); //レジスタアドレスH
+					bytes[9] = (byte)(e.StartAddress & 0x00ff); //レジスタアドレスL
 					bytes[10] = (byte)((e.Quantity & 0xff00) >> 8); //読取レジスタ個数(H)
 					bytes[11] = (byte)(e.Quantity & 0x00ff); //読取レジスタ個数(L)
 					count = 12;
@@ -130,19 +128,18 @@ namespace ModbusClientLibrary
 
 
 				case 0x10:
-					int subLength = 7;
-					int subJzLength = 6 + 2 * e.Values.Count();
-					int TotalLength = subJzLength + 1;
-					bytes[0] = (byte)((e.Unit & 0xff00) >> 8); //交易碼H	
-					bytes[1] = (byte)(e.Unit & 0x00ff); //交易碼L
+					int pduLength = 6 + 2 * e.Values.Count();
+					int TotalLength = pduLength + 1;
+					bytes[0] = (byte)((e.TransactionId & 0xff00) >> 8); //交易碼H	
+					bytes[1] = (byte)(e.TransactionId & 0x00ff); //交易碼L
 					bytes[2] = 0x00;
 					bytes[3] = 0x00; //送信プロトコルは固定値0
 					bytes[4] = (byte)((TotalLength & 0xff00) >> 8); //後続データ長H
 					bytes[5] = (byte)(TotalLength & 0x00ff); //後続データ長L
-					bytes[6] = (byte)(e.Function); //設備ID
-					bytes[7] = (byte)(e.StartAddress); //機能コード 書込
-					bytes[8] = (byte)((e.E0wMafrrr9 & 0xff00) >> 8); //レジスタアドレス
-					bytes[9] = (byte)(e.E0wMafrrr9 & 0x00ff); //レジスタアドレス
+					bytes[6] = (byte)(e.UnitId); //設備ID
+					bytes[7] = (byte)(e.FunctionCode); //機能コード 書込
+					bytes[8] = (byte)((e.StartAddress & 0xff00) >> 8); //レジスタアドレス
+					bytes[9] = (byte)(e.StartAddress & 0x00ff); //レジスタアドレス
 					bytes[10] = (byte)((e.Quantity & 0xff00) >> 8); //レジスタ数
 					bytes[11] = (byte)(e.Quantity & 0x00ff); //レジスタ数
 					bytes[12] = (byte)(2 * e.Quantity); //レジスタのデータ長

@@ -111,31 +111,31 @@ namespace ModbusServerEmulation
 					return;
 				}
 				
-				switch (recvPacket.StartAddress)
+				switch (recvPacket.FunctionCode)
 				{
 					case 3:
 					case 4:
 						{
 							int subBytesCount = 7;
 							int addrCount = 2 + recvPacket.Quantity * 2;
-							int JzCount = addrCount + 1;
+							int followingLength = addrCount + 1;
 							int totalCount = subBytesCount + addrCount;
 							byte[] bytes = new byte[Math.Max(1024, totalCount)];
-							bytes[0] = (byte)((recvPacket.Unit & 0xff00) >> 8); //交易碼HIGH
-							bytes[1] = (byte)(recvPacket.Unit & 0x00ff); //交易碼LOW
+							bytes[0] = (byte)((recvPacket.TransactionId & 0xff00) >> 8); //交易碼HIGH
+							bytes[1] = (byte)(recvPacket.TransactionId & 0x00ff); //交易碼LOW
 							bytes[2] = 0x00; //通訊協定判定
 							bytes[3] = 0x00; //通訊協定判定
-							bytes[4] = (byte)((JzCount & 0xff00) >> 8); //長度HIGH
-							bytes[5] = (byte)(JzCount & 0x00ff); //長度LOW
-							bytes[6] = (byte)(recvPacket.Function); //設備ID
-							bytes[7] = (byte)(recvPacket.StartAddress); //功能碼
+							bytes[4] = (byte)((followingLength & 0xff00) >> 8); //長度HIGH
+							bytes[5] = (byte)(followingLength & 0x00ff); //長度LOW
+							bytes[6] = (byte)(recvPacket.UnitId); //設備ID
+							bytes[7] = (byte)(recvPacket.FunctionCode); //功能碼
 							bytes[8] = (byte)(2 * recvPacket.Quantity); //資料長度(暫存器個數*2)
 							for (int i = 0; i < recvPacket.Quantity; i++)
 							{
 								var command = new EmulationBase.CallbackData()
 								{
 									command = EmulationBase.CallbackCommand.read,
-									address = recvPacket.E0wMafrrr9 + i,
+									address = recvPacket.StartAddress + i,
 									value = 0
 								};
 								int recvValue = callbackToMain_(command);
@@ -154,7 +154,7 @@ namespace ModbusServerEmulation
 					case 16:
 						{
 							byte[] bytes = new byte[1024];
-							int writeAddr = recvPacket.E0wMafrrr9;
+							int writeAddr = recvPacket.StartAddress;
 							foreach (int val in recvPacket.Values)
 							{
 								var command = new EmulationBase.CallbackData()
@@ -163,23 +163,23 @@ namespace ModbusServerEmulation
 									address = writeAddr,
 									value = val
 								};
-								int recvValue = callbackToMain_(command);
+								callbackToMain_(command);
 								writeAddr++;
 							}
 							int subBytesCount = 7;
 							int dataCount = 5;
-							int JzCount = dataCount + 1;
+							int followingLength = dataCount + 1;
 							int totalCount = subBytesCount + dataCount;
-							bytes[0] = (byte)((recvPacket.Unit & 0xff00) >> 8); //交易碼HIGH
-							bytes[1] = (byte)(recvPacket.Unit & 0x00ff); //交易碼LOW
+							bytes[0] = (byte)((recvPacket.TransactionId & 0xff00) >> 8); //交易碼HIGH
+							bytes[1] = (byte)(recvPacket.TransactionId & 0x00ff); //交易碼LOW
 							bytes[2] = 0x00; //通訊協定判定
 							bytes[3] = 0x00; //通訊協定判定
-							bytes[4] = (byte)((JzCount & 0xff00) >> 8); //長度HIGH
-							bytes[5] = (byte)(JzCount & 0x00ff); //長度LOW
-							bytes[6] = (byte)(recvPacket.Function); //設備ID
-							bytes[7] = (byte)(recvPacket.StartAddress); //功能碼
-							bytes[8] = (byte)((recvPacket.E0wMafrrr9 & 0xff00) >> 8); //暫存器HIGH
-							bytes[9] = (byte)(recvPacket.E0wMafrrr9 & 0x00ff); //暫存器LOW
+							bytes[4] = (byte)((followingLength & 0xff00) >> 8); //長度HIGH
+							bytes[5] = (byte)(followingLength & 0x00ff); //長度LOW
+							bytes[6] = (byte)(recvPacket.UnitId); //設備ID
+							bytes[7] = (byte)(recvPacket.FunctionCode); //功能碼
+							bytes[8] = (byte)((recvPacket.StartAddress & 0xff00) >> 8); //暫存器HIGH
+							bytes[9] = (byte)(recvPacket.StartAddress & 0x00ff); //暫存器LOW
 							bytes[10] = (byte)((recvPacket.Quantity & 0xff00) >> 8); //賦值HIGH
 							bytes[11] = (byte)(recvPacket.Quantity & 0x00ff); //賦值LOW
 							handler.BeginSend(bytes, 0, totalCount, 0,
@@ -212,7 +212,7 @@ namespace ModbusServerEmulation
 				Socket handler = (Socket)ar.AsyncState;
 
 				// Complete sending the data to the remote device.
-				int bytesSent = handler.EndSend(ar);
+				handler.EndSend(ar);
 
 			}
 			catch (Exception e)
@@ -223,41 +223,41 @@ namespace ModbusServerEmulation
 
 		static Messages.Packet BytesToModBusTCPPacket(byte[] bytes, int bytes_count)
 		{
-			Messages.Packet packer = null;
+			Messages.Packet packet = null;
 			if (bytes_count >= 8)
 			{
-				packer = new Messages.Packet();
+				packet = new Messages.Packet();
 
-				packer.Unit = bytes[0] * 256 + bytes[1];
+				packet.TransactionId = bytes[0] * 256 + bytes[1];
 				if (bytes[2] != 0x00) return null;
 				if (bytes[3] != 0x00) return null;
-				packer.Function = bytes[6];
-				packer.StartAddress = bytes[7];
-				switch (packer.StartAddress)
+				packet.UnitId = bytes[6];
+				packet.FunctionCode = bytes[7];
+				switch (packet.FunctionCode)
 				{
 					case 3:
 					case 4:
 						if (bytes_count != 12) return null;
-						packer.E0wMafrrr9 = bytes[8] * 256 + bytes[9];
-						packer.Quantity = bytes[10] * 256 + bytes[11];
+						packet.StartAddress = bytes[8] * 256 + bytes[9];
+						packet.Quantity = bytes[10] * 256 + bytes[11];
 						break;
 
 					case 6:
 						if (bytes_count != 12) return null;
-						packer.E0wMafrrr9 = bytes[8] * 256 + bytes[9];
+						packet.StartAddress = bytes[8] * 256 + bytes[9];
 						// The reply echoes the written value from Quantity's place.
-						packer.Quantity = bytes[10] * 256 + bytes[11];
-						packer.Values.Add(bytes[10] * 256 + bytes[11]);
+						packet.Quantity = bytes[10] * 256 + bytes[11];
+						packet.Values.Add(bytes[10] * 256 + bytes[11]);
 						break;
 
 					case 16:
 						if (bytes_count < 15) return null;
-						packer.E0wMafrrr9 = bytes[8] * 256 + bytes[9];
-						packer.Quantity = bytes[10] * 256 + bytes[11];
-						if (bytes_count < 13 + 2 * packer.Quantity) return null;
-						for (int i = 0; i < packer.Quantity; i++)
+						packet.StartAddress = bytes[8] * 256 + bytes[9];
+						packet.Quantity = bytes[10] * 256 + bytes[11];
+						if (bytes_count < 13 + 2 * packet.Quantity) return null;
+						for (int i = 0; i < packet.Quantity; i++)
 						{
-							packer.Values.Add(bytes[13 + 2 * i] * 256 + bytes[14 + 2 * i]);
+							packet.Values.Add(bytes[13 + 2 * i] * 256 + bytes[14 + 2 * i]);
 						}
 						break;
 
@@ -267,7 +267,7 @@ namespace ModbusServerEmulation
 						
 				}
 			}
-			return packer;
+			return packet;
 
 		}
 	}
