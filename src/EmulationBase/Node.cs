@@ -105,7 +105,7 @@ namespace EmulationBase
             getFields(commandline, out Variablename, out Value_text, out Unit_char, out Tooltiptext);
 
 
-            Value = new para_int(Value_text == "" ? 0 : Int32.Parse(Value_text), (Control)associatedControl);
+            Value = new para_int(Value_text == "" ? 0 : Int32.Parse(Value_text), associatedControl);
             PutParameterIfNumeric(Variablename, Tooltiptext, Value);
             if (associatedControl != null)
             {
@@ -119,7 +119,7 @@ namespace EmulationBase
             string Variablename, Value_text, Unit_char, Tooltiptext;
             getFields(commandline, out Variablename, out Value_text, out Unit_char, out Tooltiptext);
 
-            Value = new para_bool(Value_text != "" && Boolean.Parse(Value_text), (Control)associatedControl);
+            Value = new para_bool(Value_text != "" && Boolean.Parse(Value_text), associatedControl);
             PutParameterIfNumeric(Variablename, Tooltiptext, Value);
             if (associatedControl != null)
             {
@@ -133,7 +133,7 @@ namespace EmulationBase
             string Variablename, Value_text, Unit_char, Tooltiptext;
             getFields(commandline, out Variablename, out Value_text, out Unit_char, out Tooltiptext);
 
-            Value = new para_double(Value_text == "" ? 0 : Double.Parse(Value_text), (Control)associatedControl);
+            Value = new para_double(Value_text == "" ? 0 : Double.Parse(Value_text), associatedControl);
             // The unit sets the scaling for the register value; other units keep the default
             // factor.
             switch (Unit_char)
@@ -157,7 +157,7 @@ namespace EmulationBase
             string Variablename, Value_text, Unit_char, Tooltiptext;
             getFields(commandline, out Variablename, out Value_text, out Unit_char, out Tooltiptext);
 
-            Value = new para_string(Value_text, (Control)associatedControl);
+            Value = new para_string(Value_text, associatedControl);
             PutParameterIfNumeric(Variablename, Tooltiptext, Value);
             if (associatedControl != null)
             {
@@ -221,17 +221,17 @@ namespace EmulationBase
 
                     foreach (var kvp in Parameters.Parameters_fromName)
                     {
-                        char[] acter = kvp.Key.ToCharArray();
-                        string acter_str = "";
-                        foreach (var acter_char in acter)
+                        char[] characters = kvp.Key.ToCharArray();
+                        string leadingDigits = "";
+                        foreach (var character in characters)
                         {
-                            if (acter_char < '0' || acter_char > '9')
+                            if (character < '0' || character > '9')
                             {
                                 break;
                             }
-                            acter_str += acter_char;
+                            leadingDigits += character;
                         }
-                        if (acter_str == cmp_str)
+                        if (leadingDigits == cmp_str)
                         {
                             myValue = kvp.Value;
                         }
@@ -298,17 +298,17 @@ namespace EmulationBase
 
                     foreach (var kvp in Parameters.Parameters_fromName)
                     {
-                        char[] acter = kvp.Key.ToCharArray();
-                        string acter_str = "";
-                        foreach (var acter_char in acter)
+                        char[] characters = kvp.Key.ToCharArray();
+                        string leadingDigits = "";
+                        foreach (var character in characters)
                         {
-                            if (acter_char < '0' || acter_char > '9')
+                            if (character < '0' || character > '9')
                             {
                                 break;
                             }
-                            acter_str += acter_char;
+                            leadingDigits += character;
                         }
-                        if (acter_str == cmp_str)
+                        if (leadingDigits == cmp_str)
                         {
                             myValue = kvp.Value;
                         }
