@@ -315,22 +315,22 @@ namespace EmulationBase
                 var userControlLoadWidthProvider = (UserControlLoad)LogicalTreeHelper.FindLogicalNode(_MainWindow, ResourceStrings.StringTable.enDajrhNLN(22330) + i);
                 if (userControlLoadWidthProvider != null)
                     userControlLoadWidth = userControlLoadWidthProvider.ActualWidth;
-                var userControlFixedTie1 = (UserControlFixedTie)LogicalTreeHelper.FindLogicalNode(_MainWindow, ResourceStrings.StringTable.enDajrhNLN(22370) + i);
-                if (userControlFixedTie1 != null)
+                var userControlFixedTie = (UserControlFixedTie)LogicalTreeHelper.FindLogicalNode(_MainWindow, ResourceStrings.StringTable.enDajrhNLN(22370) + i);
+                if (userControlFixedTie != null)
                 {
-                    userControlFixedTie1.Margin = new Thickness(0, 35.8, 0, 0);
+                    userControlFixedTie.Margin = new Thickness(0, 35.8, 0, 0);
                     // The tie fills whatever width the column has beyond the load control. This
                     // uses ActualWidth, so it only works after a layout pass.
-                    userControlFixedTie1.Width = mainGrid.ActualWidth - userControlLoadWidth;
+                    userControlFixedTie.Width = mainGrid.ActualWidth - userControlLoadWidth;
                 }
-                var userControlFixedTie2 = (UserControlDynamicTie)LogicalTreeHelper.FindLogicalNode(_MainWindow, ResourceStrings.StringTable.enDajrhNLN(22344) + i);
-                if (userControlFixedTie2 != null)
+                var userControlDynamicTie = (UserControlDynamicTie)LogicalTreeHelper.FindLogicalNode(_MainWindow, ResourceStrings.StringTable.enDajrhNLN(22344) + i);
+                if (userControlDynamicTie != null)
                 {
-                    userControlFixedTie2.Margin = new Thickness(0, 27.3, 0, 0);
+                    userControlDynamicTie.Margin = new Thickness(0, 27.3, 0, 0);
 
                     // The constant 43 is subtracted on top of the load width to size the right
                     // line of the dynamic tie.
-                    userControlFixedTie2.rightLine.Width = mainGrid.ActualWidth - userControlLoadWidth - 43;
+                    userControlDynamicTie.rightLine.Width = mainGrid.ActualWidth - userControlLoadWidth - 43;
 
                 }
             }
@@ -377,13 +377,13 @@ namespace EmulationBase
             ret.Add("");
             ret.Add(ResourceStrings.StringTable.enDajrhNLN(23348));
             ret.Add(ResourceStrings.StringTable.enDajrhNLN(23426));
-            foreach (var var in ModbusToNode)
+            foreach (var mapping in ModbusToNode)
             {
                     ret.Add("");
-                    ret.Add(ResourceStrings.StringTable.enDajrhNLN(23502) + var.Name + ResourceStrings.StringTable.enDajrhNLN(23530) + var.Type);
-                    foreach (var p in var.relatedNode.Parameters.ModbusWithText())
+                    ret.Add(ResourceStrings.StringTable.enDajrhNLN(23502) + mapping.Name + ResourceStrings.StringTable.enDajrhNLN(23530) + mapping.Type);
+                    foreach (var p in mapping.relatedNode.Parameters.ModbusWithText())
                     {
-                        var usedmodbusaddress = var.startaddress + int.Parse(p[0]);
+                        var usedmodbusaddress = mapping.startaddress + int.Parse(p[0]);
                         var desc = (p[2]) != ResourceStrings.StringTable.enDajrhNLN(18896) ? ResourceStrings.StringTable.enDajrhNLN(23570) + p[2] + ResourceStrings.StringTable.enDajrhNLN(72) : "";
                         // The listed address is one higher than the internal one (one-based
                         // display), while getNodeFromModbusaddress works with the zero-based
@@ -399,16 +399,16 @@ namespace EmulationBase
         {
             Node node = null;
             startaddress = 0;
-            foreach (var var in ModbusToNode)
+            foreach (var mapping in ModbusToNode)
             {
                 // This relies on ModbusToNode being built in ascending startaddress order, as init
                 // does, so the last entry at or below the address owns it. An address below the
                 // first start returns null with startaddress 0. An address past the last entry
                 // still maps to the last node.
-                if (address < var.startaddress)
+                if (address < mapping.startaddress)
                     break;
-                node = var.relatedNode;
-                startaddress = var.startaddress;
+                node = mapping.relatedNode;
+                startaddress = mapping.startaddress;
             }
             return node;
         }
