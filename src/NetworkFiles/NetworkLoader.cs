@@ -41,7 +41,7 @@ namespace NetworkFiles
             // null instead of a partial result.
             try
             {
-                var Nodes   = new List<Node>();
+                var nodes   = new List<Node>();
                      parameters = new Dictionary<string, List<string[]>>();
 
                 // A missing file is not an error: an empty node list and an empty parameter map
@@ -66,11 +66,11 @@ namespace NetworkFiles
 
                                     foreach (var element in (JArray)value)
                                     {
-                                        var randomElement = (JObject)element;
+                                        var nodeElement = (JObject)element;
                                         Node object_ = null;
                                         // A missing "typename" makes the cast yield null, so Trim
                                         // throws and the whole load fails.
-                                        var name = ((string)randomElement["typename"]).Trim();
+                                        var name = ((string)nodeElement["typename"]).Trim();
                                         // Unknown type names leave object_ null, so such elements
                                         // are skipped without error.
                                         switch (name)
@@ -82,8 +82,8 @@ namespace NetworkFiles
                                             // Both tie kinds require a "TargetToRight" string; if
                                             // it is absent, Trim on null throws and the whole load
                                             // fails.
-                                            case "Tie": { object_ = new FixedTie(); object_.typename = name; (object_ as FixedTie).TargetToRight = ((string)randomElement["TargetToRight"]).Trim(); break; }
-                                            case "DynamicTie": { object_ = new DynamicTie(); object_.typename = name; (object_ as DynamicTie).TargetToRight = ((string)randomElement["TargetToRight"]).Trim(); break; }
+                                            case "Tie": { object_ = new FixedTie(); object_.typename = name; (object_ as FixedTie).TargetToRight = ((string)nodeElement["TargetToRight"]).Trim(); break; }
+                                            case "DynamicTie": { object_ = new DynamicTie(); object_.typename = name; (object_ as DynamicTie).TargetToRight = ((string)nodeElement["TargetToRight"]).Trim(); break; }
                                             case "LS6Tie": { object_ = new LS6Tie(); object_.typename = name; break; }
                                             case "LS6Mains": { object_ = new LS6Mains(); object_.typename = name; break; }
                                         }
@@ -92,8 +92,8 @@ namespace NetworkFiles
                                         {
                                             // "name" is required for every node that has a known
                                             // type; it also keys the parameters map.
-                                            object_.name = ((string)randomElement["name"]).Trim();
-                                            var Targets = ((JArray)randomElement["Targets"]);
+                                            object_.name = ((string)nodeElement["name"]).Trim();
+                                            var Targets = ((JArray)nodeElement["Targets"]);
                                             if (Targets != null)
                                             {
                                                 foreach (var er in Targets)
@@ -104,10 +104,10 @@ namespace NetworkFiles
                                                     // "Router" is a comma-separated list; empty entries
                                                     // are dropped and each station name is trimmed
                                                     // before matching.
-                                                    var stationss = router.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                                                    foreach (var stations in stationss)
+                                                    var stations = router.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+                                                    foreach (var stationEntry in stations)
                                                     {
-                                                        var station = stations.Trim();
+                                                        var station = stationEntry.Trim();
 
                                                         // Each station name selects the telegram type bound
                                                         // to that target; names not listed are ignored.
@@ -174,15 +174,15 @@ namespace NetworkFiles
                                             }
                                             // Each "Data" entry becomes a key/value pair; the
                                             // value is taken as JSON text.
-                                            var data = (JObject)randomElement["Data"];
+                                            var data = (JObject)nodeElement["Data"];
                                             if (data != null)
                                             {
                                                 var par = new List<string[]>();
 
-                                                foreach (var obje in data)
+                                                foreach (var dataEntry in data)
                                                 {
-                                                    var key2   = obje.Key;
-                                                    var value2 = (obje.Value).ToString();
+                                                    var key2   = dataEntry.Key;
+                                                    var value2 = dataEntry.Value.ToString();
                                                     // Commas become dots so decimal values parse with
                                                     // the invariant culture later; lower-casing makes
                                                     // words such as "Yes" or "TRUE" compare uniformly.
@@ -196,7 +196,7 @@ namespace NetworkFiles
                                                 // both nodes stay in the list.
                                                 parameters[object_.name] = par;
                                             }
-                                            Nodes.Add(object_);
+                                            nodes.Add(object_);
                                         }
                                     }
                                 }
@@ -227,7 +227,7 @@ namespace NetworkFiles
                     }
                 }
 
-                return Nodes;
+                return nodes;
             }
             catch
             {
