@@ -294,11 +294,11 @@ namespace EmulationBase
                 }
                 else
                 {
-                    string spath = Packaging.PackageLoader.GetConfigValueOne();
+                    string boardNumber = Packaging.PackageLoader.GetBoardNumber();
 
                     // "NO" marks an extracted package that is not a BFR package; no settings are
                     // initialised for it.
-                    if (spath == "NO")
+                    if (boardNumber == "NO")
                     {
                         MessageBox.Show("Selected package " + errorcaption + " in no BFR package!");
                         return false;
@@ -316,11 +316,11 @@ namespace EmulationBase
                      string mp =sb.ToString();
 
                      // Each step needs the one before it, so the first error stops and is shown.
-                     message = SettingsCreator.init_Database(Path.Combine(Packaging.PackageLoader.GetPrimaryFilePath(), "temp.db"));
+                     message = SettingsCreator.init_Database(Path.Combine(Packaging.PackageLoader.GetConfigFilePath(), "temp.db"));
                      if (message == "")
-                         message = SettingsCreator.init_Coderfile(Path.Combine(Packaging.PackageLoader.GetPrimaryFilePath(), "temp.codef"));
+                         message = SettingsCreator.init_Coderfile(Path.Combine(Packaging.PackageLoader.GetConfigFilePath(), "temp.codef"));
                      if (message == "")
-                         message =SettingsCreator.init_Settings(mp, Packaging.PackageLoader.GetPrimaryFilePath(), new string[0]);
+                         message =SettingsCreator.init_Settings(mp, Packaging.PackageLoader.GetConfigFilePath(), new string[0]);
                      if (message != "")
                          MessageBox.Show(message);
                      returnValue = (message == "");

@@ -27,19 +27,18 @@ namespace Packaging
                 // ZipFile.ExtractToDirectory throws if a target file already exists, so a second
                 // extract into the same folder only works with delete set.
                 ZipFile.ExtractToDirectory(path, ExtractDirectory);
-                string a = Path.Combine(ExtractDirectory, "VersionInfo.txt");
-                if (!File.Exists(a))
+                string versionFile = Path.Combine(ExtractDirectory, "VersionInfo.txt");
+                if (!File.Exists(versionFile))
                     return "Eine Neue Firmware für das Gerät wurde nicht gefunden.";
-                string b = "";
+                string line = "";
                 boardNumber = softwareVersion = hardwareVersion = "";
-                var f = new StreamReader(File.OpenRead(a));
-                while (!f.EndOfStream)
+                var reader = new StreamReader(File.OpenRead(versionFile));
+                while (!reader.EndOfStream)
                 {
-                    string s = f.ReadLine();
-                    b = s.Trim();
+                    line = reader.ReadLine().Trim();
                     // A line is used only if it has exactly two space-separated words, for example
                     // "Software-Version 2.1". Lines with a space inside the value are ignored.
-                    string[] word = b.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    string[] word = line.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                     if (word.Count() == 2)
                     {
                         if (word[0] == "Board-Number")
@@ -50,7 +49,7 @@ namespace Packaging
                             hardwareVersion = word[1];
                     }
                 }
-                f.Close();
+                reader.Close();
                 // Stops with a message unless all three keys were found in this package.
                 if (boardNumber == "" || softwareVersion == "" || hardwareVersion == "")
                     return "Eine Neue Firmware für das Gerät wurde nicht gefunden.";
@@ -74,27 +73,27 @@ namespace Packaging
         /// The path getters only combine ExtractDirectory with a fixed file name. They do not check
         /// that the file exists.
         /// </summary>
-        public static string GetPrimaryFilePath()
+        public static string GetConfigFilePath()
         {
             return Path.Combine(ExtractDirectory, "config.xml");
         }
 
-        public static string GetSecondaryFilePath()
+        public static string GetFirmwareFilePath()
         {
             return Path.Combine(ExtractDirectory, "EM800XT_FW.bin");
         }
 
-        public static string GetTertiaryFilePath()
+        public static string GetScriptFilePath()
         {
             return Path.Combine(ExtractDirectory, "ericsson.script");
         }
 
-        public static string GetQuaternaryFilePath()
+        public static string GetPressureSensorFirmwareFilePath()
         {
             return Path.Combine(ExtractDirectory, "PressureSensor_Firmware.bin");
         }
 
-        public static string GetQuinaryFilePath()
+        public static string GetTouchSensorFirmwareFilePath()
         {
             return Path.Combine(ExtractDirectory, "TouchSensor_Firmware.bin");
         }
@@ -102,17 +101,17 @@ namespace Packaging
         /// <summary>
         /// The value from the last version file read, empty when that file lacked it.
         /// </summary>
-        public static string GetConfigValueOne()
+        public static string GetBoardNumber()
         {
             return boardNumber;
         }
 
-        public static string GetConfigValueTwo()
+        public static string GetSoftwareVersion()
         {
             return softwareVersion;
         }
 
-        public static string GetConfigValueThree()
+        public static string GetHardwareVersion()
         {
             return hardwareVersion;
         }

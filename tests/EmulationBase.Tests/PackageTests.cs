@@ -27,10 +27,10 @@ namespace EmulationBase.Tests
             var target = Path.Combine(folder, "extracted");
 
             Assert.Equal("", PackageLoader.ExtractPackage(zip, target, true));
-            Assert.Equal("4711", PackageLoader.GetConfigValueOne());
-            Assert.Equal("2.1", PackageLoader.GetConfigValueTwo());
-            Assert.Equal("B", PackageLoader.GetConfigValueThree());
-            Assert.True(File.Exists(PackageLoader.GetPrimaryFilePath()));
+            Assert.Equal("4711", PackageLoader.GetBoardNumber());
+            Assert.Equal("2.1", PackageLoader.GetSoftwareVersion());
+            Assert.Equal("B", PackageLoader.GetHardwareVersion());
+            Assert.True(File.Exists(PackageLoader.GetConfigFilePath()));
 
             // extracting again into the same folder works only because delete is set
             Assert.Equal("", PackageLoader.ExtractPackage(zip, target, true));
