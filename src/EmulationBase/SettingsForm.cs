@@ -25,8 +25,8 @@ namespace EmulationBase
         static List<string> genset=null;
         static List<string> groupcontroller = null;
 
-        static string _old = "";
-        static string _new = "";
+        static string _gensetPackage = "";
+        static string _groupcontrollerPackage = "";
         static string _tmpdir = "";
         static string _targetdirectory = "";
         static string _progressmessage = "";
@@ -132,8 +132,8 @@ namespace EmulationBase
 
             // Text box values are copied here for the same reason: the worker only reads these
             // static fields.
-            _old = textBoxPackageGenset.Text;
-            _new = textBoxPackageGroupcontroller.Text;
+            _gensetPackage = textBoxPackageGenset.Text;
+            _groupcontrollerPackage = textBoxPackageGroupcontroller.Text;
             _tmpdir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "BTESTTMP");
             _targetdirectory = textBoxTargetdirectory.Text;
             // Reset so that an abort from an earlier run does not stop this one immediately.
@@ -335,7 +335,7 @@ namespace EmulationBase
 
             // Group controllers are processed before gensets. Both packages are extracted into the
             // same temporary folder, so the genset extraction follows the group controller run.
-            if ((groupcontroller.Count>0) && checkAndInit(_new, _tmpdir, "GROUPCONTROLLER"))
+            if ((groupcontroller.Count>0) && checkAndInit(_groupcontrollerPackage, _tmpdir, "GROUPCONTROLLER"))
             {
                 buildSettings(groupcontroller, "GROUPCONTROLLER", (sender as BackgroundWorker));
             }
@@ -346,7 +346,7 @@ namespace EmulationBase
                 return;
             }
             
-            if ((genset.Count > 0) && checkAndInit(_old, _tmpdir, "GENSET"))
+            if ((genset.Count > 0) && checkAndInit(_gensetPackage, _tmpdir, "GENSET"))
             {
                 buildSettings(genset, "GENSET", (sender as BackgroundWorker));
             }
@@ -383,9 +383,9 @@ namespace EmulationBase
         }
 
         [System.Runtime.InteropServices.DllImport("user32.dll")]
-        private static extern bool EnableMenuItem(IntPtr tMenu, uint target, uint ptr);
+        private static extern bool EnableMenuItem(IntPtr menu, uint item, uint enable);
         [System.Runtime.InteropServices.DllImport("user32.dll")]
-        private static extern IntPtr GetSystemMenu(IntPtr hWnd, bool ErrCode);
+        private static extern IntPtr GetSystemMenu(IntPtr hWnd, bool revert);
 
         const int WM_SHOWWINDOW = 0x0018;
         const int MF_GRAYED = 0x00000001;
