@@ -202,9 +202,9 @@ namespace EmulationBase
 						// Bit n-1 of the start/stop mask belongs to device n. For example, device
 						// 3 tests mask 0x4. DeviceNumber must be at least 1, because 0 would give
 						// a negative shift count.
-						int bitinfoggc = 1 << (DeviceNumber.Value - 1);
+						int deviceBit = 1 << (DeviceNumber.Value - 1);
 						// start/stop request of the LDSS for this device
-						bLdssStartRequest = ((telegram.LDSS_StartStop_Bits & bitinfoggc) != 0);
+						bLdssStartRequest = ((telegram.LDSS_StartStop_Bits & deviceBit) != 0);
 
 						if (MainWindow.VISUALIZATION)
 						{
@@ -218,13 +218,13 @@ namespace EmulationBase
 							switch (wish)
 							{
 								case 1:
-									(theControl as UserControlGenset).Wish = 1;
+									(theControl as UserControlGenset).Wish = (int)eWish.START;
 									break;
 								case 2:
-									(theControl as UserControlGenset).Wish = -1;
+									(theControl as UserControlGenset).Wish = (int)eWish.STOP;
 									break;
 								default:
-									(theControl as UserControlGenset).Wish = 0;
+									(theControl as UserControlGenset).Wish = (int)eWish.DONTCARE;
 									break;
 							}
 						}
