@@ -10,7 +10,7 @@ namespace EmulationBase
     /// </summary>
     public partial class UserControlScaledDouble : UserControl
     {
-        double AssigndValue;
+        double AssignedValue;
 
         /// <summary>
         /// Scale defaults to 0, so every value shows as 0 until it is set. Changing Scale does not
@@ -19,14 +19,14 @@ namespace EmulationBase
         public double Scale { get; set; }
         public double NumValue
         {
-            get { return AssigndValue; }
+            get { return AssignedValue; }
             set
             {
-                AssigndValue = value;
+                AssignedValue = value;
                 // The int cast truncates toward zero, so adding or subtracting 0.5 rounds half
                 // away from zero: 2.5 becomes 3 and -2.5 becomes -3.
-                if(AssigndValue >= 0) { DisplayValue.Content = ((int)(AssigndValue * Scale + 0.5)).ToString(); }// rounding (if x>=0: +0.5; if x<0: -0.5)
-                else { DisplayValue.Content = ((int)(AssigndValue * Scale - 0.5)).ToString(); }
+                if(AssignedValue >= 0) { DisplayValue.Content = ((int)(AssignedValue * Scale + 0.5)).ToString(); }// rounding (if x>=0: +0.5; if x<0: -0.5)
+                else { DisplayValue.Content = ((int)(AssignedValue * Scale - 0.5)).ToString(); }
             }
         }
 
