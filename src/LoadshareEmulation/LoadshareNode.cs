@@ -1004,15 +1004,9 @@ namespace LoadshareEmulation
                                 {
                                     if ((numMC_Mask & (1 << (target.targetnode_ID - 1))) != 0)
                                     {
-                                        UInt32 tempBits;
-                                        tempBits = simulator.LDSSData_ptr[target.targetnode_ID - 1].StartStopBits;
-                                        ((Telegrams.Ldss.LdssTelegram)target.telegram).LdssData.StartStopBits = tempBits;
-
-                                        tempBits = simulator.LDSSData_ptr[target.targetnode_ID - 1].LDSS_StartStopVisu_Bits1_16;
-                                        ((Telegrams.Ldss.LdssTelegram)target.telegram).LdssData.LDSS_StartStopVisu_Bits1_16 = tempBits;
-
-                                        tempBits = simulator.LDSSData_ptr[target.targetnode_ID - 1].LDSS_StartStopVisu_Bits17_31;
-                                        ((Telegrams.Ldss.LdssTelegram)target.telegram).LdssData.LDSS_StartStopVisu_Bits17_31 = tempBits;
+                                        ((Telegrams.Ldss.LdssTelegram)target.telegram).LdssData.StartStopBits = simulator.LDSSData_ptr[target.targetnode_ID - 1].StartStopBits;
+                                        ((Telegrams.Ldss.LdssTelegram)target.telegram).LdssData.LDSS_StartStopVisu_Bits1_16 = simulator.LDSSData_ptr[target.targetnode_ID - 1].LDSS_StartStopVisu_Bits1_16;
+                                        ((Telegrams.Ldss.LdssTelegram)target.telegram).LdssData.LDSS_StartStopVisu_Bits17_31 = simulator.LDSSData_ptr[target.targetnode_ID - 1].LDSS_StartStopVisu_Bits17_31;
 
                                         ((Telegrams.Ldss.LdssTelegram)target.telegram).LdssData.Control_Flags = 0;
                                         ((Telegrams.Ldss.LdssTelegram)target.telegram).LdssData.Valid_Data = 0xFFFF;
