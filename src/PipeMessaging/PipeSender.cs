@@ -11,19 +11,19 @@ namespace PipeMessaging
     class PipeSender
     {
         /// <summary>Sends a message to a named pipe</summary>
-        /// <param name="m">message</param>
+        /// <param name="message">message</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Send(string m, string pipe, int waitSec=1000)
+        public void Send(string message, string pipe, int waitMilliseconds=1000)
         {
             NamedPipeClientStream stPipeClient = null;
             try
             {
-                // waitSec is passed to Connect as milliseconds, so the default waits one second.
+                // The default waits one second.
                 stPipeClient = new NamedPipeClientStream(".", pipe, PipeDirection.Out, PipeOptions.Asynchronous);
                 // If no server connects within the timeout, the exception is swallowed and the
                 // message is dropped.
-                stPipeClient.Connect(waitSec);
-                var bytes = Encoding.UTF8.GetBytes(m);
+                stPipeClient.Connect(waitMilliseconds);
+                var bytes = Encoding.UTF8.GetBytes(message);
                 stPipeClient.BeginWrite(bytes, 0, bytes.Length, new AsyncCallback(OnWriteCompleted), stPipeClient);
             }
             catch(Exception e)
