@@ -112,7 +112,7 @@ namespace EmulationBase
             Closed += (sender, args) => dispatcherTimer1.Stop();
         }
 
-        void DispatcherTimer_Tick(object e, EventArgs o)
+        void DispatcherTimer_Tick(object sender, EventArgs e)
         {
             // The segment number of each group that has a matching node, by column.
             SortedDictionary<int, int> segmentNumbers = new SortedDictionary<int, int>();
@@ -195,32 +195,30 @@ namespace EmulationBase
             }
 
             //A segment number repeated from the previous group is shown greyed out:
-            int assetnum_prev = -1;
-            iCol = 1;
+            int previousSegmentNumber = -1;
             // Each number goes to the label of its group's column; a group without a matching
             // node keeps its label. A value equal to the last distinct number shown is greyed
             // out. For example, 3,3,4 shows green, grey, green.
             foreach (var columnNumber in segmentNumbers)
             {
                 iCol = columnNumber.Key;
-                int assetnum = columnNumber.Value;
-                segmentLabels[iCol - 1].Content = assetnum.ToString();
-                if (assetnum == assetnum_prev)
+                int segmentNumber = columnNumber.Value;
+                segmentLabels[iCol - 1].Content = segmentNumber.ToString();
+                if (segmentNumber == previousSegmentNumber)
                 {
                     segmentLabels[iCol - 1].Foreground = lightGrayBrush;
                 }
                 else
                 {
-                    assetnum_prev = assetnum;
+                    previousSegmentNumber = segmentNumber;
                     segmentLabels[iCol - 1].Foreground = greenBrush;
                 }
-                iCol++;
             }
 
             MainGrid.InvalidateVisual();
         }
 
-        private void MainGrid_Loaded(object e, RoutedEventArgs o)
+        private void MainGrid_Loaded(object sender, RoutedEventArgs e)
         {
             // The images are static and loaded once, on the first grid load, then shared by every
             // later window.
@@ -238,7 +236,7 @@ namespace EmulationBase
             }
         }
 
-        private void UiScaleSlider_ValueChanged(object e, RoutedPropertyChangedEventArgs<double> o)
+        private void UiScaleSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
             // Keeps the static uiScale in step with the slider. The ScaleTransform binds to the
             // slider directly.
@@ -248,20 +246,20 @@ namespace EmulationBase
             }
         }
 
-        private void Window_Loaded(object e, RoutedEventArgs o)
+        private void Window_Loaded(object sender, RoutedEventArgs e)
         {
             // Restores the zoom from the last window. On the first window it sets 1, the slider's
             // own default.
             uiScaleSlider.Value = uiScale;            
         }
 
-        private void ScrollViewer_PreviewMouseWheel(object e, System.Windows.Input.MouseWheelEventArgs o)
+        private void ScrollViewer_PreviewMouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e)
         {
             // Either Ctrl key turns the wheel into zoom in 0.1 steps. The slider keeps the value
             // within 0.1..3.
             if (System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.LeftCtrl) || System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.RightCtrl))
             {
-                if (o.Delta > 0)
+                if (e.Delta > 0)
                 {
                     uiScaleSlider.Value += 0.1;
                 }
