@@ -793,8 +793,7 @@ namespace EmulationBase
             var numberStart = theName.IndexOfAny("0123456789".ToCharArray());
             var theCategory = theName.Substring(0, numberStart);
             var text = theName.Substring(numberStart);
-            var pcVarCopy = text;
-            var array = pcVarCopy.Split(',');
+            var array = text.Split(',');
             var num = int.Parse(array[0]);
             // With no comma in the tag the port number is -1, and the default name gets no port
             // suffix. Example: tag "fc3,5" gives Label + "-Device-3-Port5".
@@ -812,8 +811,7 @@ namespace EmulationBase
             var numberStart = theName.IndexOfAny("0123456789".ToCharArray());
             var theCategory = theName.Substring(0, numberStart);
             var text = theName.Substring(numberStart);
-            var pcVarCopy = text;
-            var array = pcVarCopy.Split(',');
+            var array = text.Split(',');
             var num = int.Parse(array[0]);
             var num2 = (array.Count() > 1) ? int.Parse(array[1]) : -1;
             var grid = getGridInTabControl(int.Parse(array[0]));
@@ -949,16 +947,14 @@ namespace EmulationBase
                             jSONObject.ApplyParameters(node.Parameters);
                         }
                     }
-                    Tuple<string, string> thisTuple;
                     string thisTag;
                     string thisDescription;
                     ConfigLines thisChecked;
 
                     foreach (var tuple in references)
                     {
-                        thisTuple = tuple;
-                        thisTag = thisTuple.Item1;
-                        thisDescription = thisTuple.Item2;
+                        thisTag = tuple.Item1;
+                        thisDescription = tuple.Item2;
                         theseControls = getUserControl(thisTag, i, -1, theseTabs);
                         if (IsTrue(theseControls.Active.IsChecked))
                         {

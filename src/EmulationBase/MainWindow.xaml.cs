@@ -254,8 +254,7 @@ namespace EmulationBase {
             } catch (Exception) {
             }
 
-            string inputValue = MYIPADDRESS;
-            string[] quad = inputValue.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] quad = MYIPADDRESS.Split(new char[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
 
             // The Modbus server starts only when the stored address has four dot-separated parts
             // that each parse as a byte (0 to 255). Otherwise no server is started and no message
