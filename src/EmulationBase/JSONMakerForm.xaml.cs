@@ -57,7 +57,7 @@ namespace EmulationBase
             // DataContext is already set, so bindings to FreeSegmenting read the current value
             // from Nodes when the form opens.
             RaisePropertyChanged("FreeSegmenting");
-            for (int i = 1; i <= 16; i++)
+            for (int i = 1; i <= Nodes.MAXGROUPS; i++)
             {
                 var grid = new Grid();
                 grid.Background = Brushes.LightGray;
@@ -324,16 +324,16 @@ namespace EmulationBase
             // There are 17 slots so the lists can be indexed by device number 1-16 directly; slot
             // 0 is unused. Each list records which categories are checked on that device, and the
             // consistency checks below read them.
-            List<string>[] s1 = new List<string>[17];
+            List<string>[] s1 = new List<string>[Nodes.MAXGROUPS + 1];
 
-            for (var i2 = 1; i2 <= 16; i2++)
+            for (var i2 = 1; i2 <= Nodes.MAXGROUPS; i2++)
                 s1[i2] = new List<string>();
 
 
             Grid theseTabs;
             UserControlNameAndEnable theseControls;
 
-            for (var tabIndex2 = 16; tabIndex2 > 0; tabIndex2--)
+            for (var tabIndex2 = Nodes.MAXGROUPS; tabIndex2 > 0; tabIndex2--)
             {
                 theseTabs = getGridInTabControl(tabIndex2);
                 theseControls = getUserControl("chan", tabIndex2, -1, theseTabs);
@@ -358,7 +358,7 @@ namespace EmulationBase
             foreach (var a3 in buildDeviceObjects(type, sourceType, iter2, "", ref theMsg, s1))
                 a1.ExpandBlocks("jsoncommand", a3);
 
-            for (var tabIndex = 16; tabIndex > 0; tabIndex--)
+            for (var tabIndex = Nodes.MAXGROUPS; tabIndex > 0; tabIndex--)
             {
                 theseTabs = getGridInTabControl(tabIndex);
                 theseControls = getUserControl("chan", tabIndex, -1, theseTabs);
@@ -383,7 +383,7 @@ namespace EmulationBase
                     }
 
                     // Each checked channel references every other checked channel, but not itself.
-                    for (var k = 16; k > 0; k--)
+                    for (var k = Nodes.MAXGROUPS; k > 0; k--)
                     {
                         var otherTabs = getGridInTabControl(k);
                         var otherControls = getUserControl(thisCat, k, -1, otherTabs);
@@ -419,7 +419,7 @@ namespace EmulationBase
             foreach (var a5 in buildDeviceObjects(type, sourceType, iter3, "", ref theMsg, s1))
                 a1.ExpandBlocks("jsoncommand", a5);
 
-            for (var tabIndex = 16; tabIndex > 0; tabIndex--)
+            for (var tabIndex = Nodes.MAXGROUPS; tabIndex > 0; tabIndex--)
             {
                 theseTabs = getGridInTabControl(tabIndex);
                 for (var j = 31; j > 0; j--)
@@ -481,7 +481,7 @@ namespace EmulationBase
             // Consistency rules per device. A checked channel needs at least one port and a
             // location. With FreeSegmenting it also needs an FCReference set to Director. With no
             // channel, any port, location or ref on that device is reported.
-            for (var j = 1; j < 17; j++)
+            for (var j = 1; j <= Nodes.MAXGROUPS; j++)
             {
                 if (s1[j].Contains("chan"))
                 {
@@ -906,7 +906,7 @@ namespace EmulationBase
             List<ConfigLines> ao = new List<ConfigLines>();
             // Devices are visited from 16 down to 1, so the objects come out in descending device
             // order.
-            for (int i = 16; i > 0; i--)
+            for (int i = Nodes.MAXGROUPS; i > 0; i--)
             {
                 Grid theseTabs = getGridInTabControl(i);
                 UserControlNameAndEnable theseControls = getUserControl(thisType, i, -1, theseTabs);
@@ -1000,7 +1000,7 @@ namespace EmulationBase
         {
             string thisCategory = "chan";
             string st = "";
-            for (int i = 16; i > 0; i--)
+            for (int i = Nodes.MAXGROUPS; i > 0; i--)
             {
                 Grid theseTabs = getGridInTabControl(i);
                 UserControlNameAndEnable theseControls = getUserControl(thisCategory, i, -1, theseTabs);
