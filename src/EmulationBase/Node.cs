@@ -106,7 +106,7 @@ namespace EmulationBase
 
 
             Value = new para_int(Value_text == "" ? 0 : Int32.Parse(Value_text), associatedControl);
-            PutParameterIfNumeric(Variablename, Tooltiptext, Value);
+            AddParameter(Variablename, Tooltiptext, Value);
             if (associatedControl != null)
             {
                 setTooltip(associatedControl, Tooltiptext);
@@ -120,7 +120,7 @@ namespace EmulationBase
             getFields(commandline, out Variablename, out Value_text, out Unit_char, out Tooltiptext);
 
             Value = new para_bool(Value_text != "" && Boolean.Parse(Value_text), associatedControl);
-            PutParameterIfNumeric(Variablename, Tooltiptext, Value);
+            AddParameter(Variablename, Tooltiptext, Value);
             if (associatedControl != null)
             {
                 setTooltip(associatedControl, Tooltiptext);
@@ -143,7 +143,7 @@ namespace EmulationBase
                 case "W": Value.ModbusFactor = 100; break;
                 case "X": Value.ModbusFactor = 1000; break;
             }
-            PutParameterIfNumeric(Variablename, Tooltiptext, Value);
+            AddParameter(Variablename, Tooltiptext, Value);
             if (associatedControl != null)
             {
                 // A non-default factor is appended to the tooltip, e.g. " F:10" for amps.
@@ -158,7 +158,7 @@ namespace EmulationBase
             getFields(commandline, out Variablename, out Value_text, out Unit_char, out Tooltiptext);
 
             Value = new para_string(Value_text, associatedControl);
-            PutParameterIfNumeric(Variablename, Tooltiptext, Value);
+            AddParameter(Variablename, Tooltiptext, Value);
             if (associatedControl != null)
             {
                 setTooltip(associatedControl, Tooltiptext);
@@ -180,7 +180,7 @@ namespace EmulationBase
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PutParameterIfNumeric(string Variablename, string tooltiptext, para_xx value)
+        private void AddParameter(string Variablename, string tooltiptext, para_xx value)
         {
             int address = -1;
             if (!int.TryParse(Variablename, out address))
