@@ -175,7 +175,7 @@ namespace EmulationBase
 
                 row++;
 
-                var l7 = new ComboBox
+                var segmentComboBox = new ComboBox
                 {
                     Tag = "segment" + i.ToString(),
                     HorizontalAlignment = HorizontalAlignment.Left,
@@ -183,13 +183,13 @@ namespace EmulationBase
                     Width = 180,
                     Margin = new Thickness(2, 2, 0, 0)
                 };
-                l7.Items.Add( new ComboBoxItem{ Content = "Sensor" });
-                l7.Items.Add( new ComboBoxItem { Content = "Director" });
-                l7.SelectedIndex = 0;
+                segmentComboBox.Items.Add( new ComboBoxItem{ Content = "Sensor" });
+                segmentComboBox.Items.Add( new ComboBoxItem { Content = "Director" });
+                segmentComboBox.SelectedIndex = 0;
 
-                grid.Children.Add(l7);
-                Grid.SetColumn(l7, col);
-                Grid.SetRow(l7, row);
+                grid.Children.Add(segmentComboBox);
+                Grid.SetColumn(segmentComboBox, col);
+                Grid.SetRow(segmentComboBox, row);
 
                 row++;
                 row++;
@@ -311,9 +311,9 @@ namespace EmulationBase
             else
                 ConfigLines.BasePath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 
-            ConfigLines a1 = new ConfigLines("jsons");
+            ConfigLines jsons = new ConfigLines("jsons");
 
-            a1.SetParameterValue("FreeSegmenting", this.FreeSegmenting);
+            jsons.SetParameterValue("FreeSegmenting", this.FreeSegmenting);
 
             theMsg = "";
 
@@ -324,10 +324,10 @@ namespace EmulationBase
             // There are 17 slots so the lists can be indexed by device number 1-16 directly; slot
             // 0 is unused. Each list records which categories are checked on that device, and the
             // consistency checks below read them.
-            List<string>[] s1 = new List<string>[Nodes.MAXGROUPS + 1];
+            List<string>[] deviceTypes = new List<string>[Nodes.MAXGROUPS + 1];
 
             for (var i2 = 1; i2 <= Nodes.MAXGROUPS; i2++)
-                s1[i2] = new List<string>();
+                deviceTypes[i2] = new List<string>();
 
 
             Grid theseTabs;
@@ -348,15 +348,15 @@ namespace EmulationBase
             var iter1 = new List<Tuple<string, string>> { new Tuple<string, string>("chan", ResourceStrings.StringTable.enDajrhNLN(338)) };
             // FCReference objects take their type from the role combo box (Rows[1] for Director)
             // and name the nearest preceding channel as their type parameter.
-            foreach (var a2 in buildDeviceObjects(thischan, sourceType, iter1, "", ref theMsg, s1))
-                a1.ExpandBlocks("jsoncommand", a2);
+            foreach (var a2 in buildDeviceObjects(thischan, sourceType, iter1, "", ref theMsg, deviceTypes))
+                jsons.ExpandBlocks("jsoncommand", a2);
 
             string type = "ref";
             sourceType = "";
 
             var iter2 = new List<Tuple<string, string>> { new Tuple<string, string>("chan", ResourceStrings.StringTable.enDajrhNLN(18590)) };
-            foreach (var a3 in buildDeviceObjects(type, sourceType, iter2, "", ref theMsg, s1))
-                a1.ExpandBlocks("jsoncommand", a3);
+            foreach (var a3 in buildDeviceObjects(type, sourceType, iter2, "", ref theMsg, deviceTypes))
+                jsons.ExpandBlocks("jsoncommand", a3);
 
             for (var tabIndex = Nodes.MAXGROUPS; tabIndex > 0; tabIndex--)
             {
@@ -366,7 +366,7 @@ namespace EmulationBase
                 {
                     var thisCat = "chan";
                     CheckChannelName(theseControls.Descript.Text, tabIndex, ref theMsg);
-                    s1[tabIndex].Add(thisCat);
+                    deviceTypes[tabIndex].Add(thisCat);
 
                     var thischannel = new ConfigLines(Rec_List[thisCat].Rows[0]);
                     thischannel.SetParameterValue("WriteIfNotExist", theseControls.Descript.Text);
@@ -408,7 +408,7 @@ namespace EmulationBase
                         }
                     }
 
-                    a1.ExpandBlocks("jsoncommand", thischannel);
+                    jsons.ExpandBlocks("jsoncommand", thischannel);
                 }
             }
 
@@ -416,8 +416,8 @@ namespace EmulationBase
             sourceType = "";
 
             var iter3 = new List<Tuple<string, string>> { new Tuple<string, string>("chan", ResourceStrings.StringTable.enDajrhNLN(18544)) };
-            foreach (var a5 in buildDeviceObjects(type, sourceType, iter3, "", ref theMsg, s1))
-                a1.ExpandBlocks("jsoncommand", a5);
+            foreach (var a5 in buildDeviceObjects(type, sourceType, iter3, "", ref theMsg, deviceTypes))
+                jsons.ExpandBlocks("jsoncommand", a5);
 
             for (var tabIndex = Nodes.MAXGROUPS; tabIndex > 0; tabIndex--)
             {
@@ -429,8 +429,8 @@ namespace EmulationBase
                     if (theseControls != null && IsTrue(theseControls.Active.IsChecked))
                     {
                         CheckChannelName(theseControls.Descript.Text, tabIndex, ref theMsg);
-                        if (!s1[tabIndex].Contains(Rec_List[thisCat].Rows[0]))
-                            s1[tabIndex].Add(thisCat);
+                        if (!deviceTypes[tabIndex].Contains(Rec_List[thisCat].Rows[0]))
+                            deviceTypes[tabIndex].Add(thisCat);
 
                         var thischannel = new ConfigLines(Rec_List[thisCat].Rows[0]);
                         thischannel.SetParameterValue("WriteIfNotExist", theseControls.Descript.Text);
@@ -473,7 +473,7 @@ namespace EmulationBase
                             }
                         }
 
-                        a1.ExpandBlocks("jsoncommand", thischannel);
+                        jsons.ExpandBlocks("jsoncommand", thischannel);
                     }
                 }
             }
@@ -483,19 +483,19 @@ namespace EmulationBase
             // channel, any port, location or ref on that device is reported.
             for (var j = 1; j <= Nodes.MAXGROUPS; j++)
             {
-                if (s1[j].Contains("chan"))
+                if (deviceTypes[j].Contains("chan"))
                 {
-                    if (!s1[j].Contains("fc"))
+                    if (!deviceTypes[j].Contains("fc"))
                     {
                         AppendMessage(ref theMsg, "Need an FC ID to match for Device " + j.ToString() + ".");
                     }
-                    if (!s1[j].Contains("loc"))
+                    if (!deviceTypes[j].Contains("loc"))
                     {
                         AppendMessage(ref theMsg, "Need an Sensor ID to match for Device " + j.ToString() + ".");
                     }
                     if (FreeSegmenting)
                     {
-                        if (s1[j].Contains("FCReference"))
+                        if (deviceTypes[j].Contains("FCReference"))
                         {
                             var theseTabs2 = getGridInTabControl(j);
 
@@ -514,15 +514,15 @@ namespace EmulationBase
                 }
                 else
                 {
-                    if (s1[j].Contains("fc"))
+                    if (deviceTypes[j].Contains("fc"))
                     {
                         AppendMessage(ref theMsg, "Need an Sensor ID to match for Device " + j.ToString() + ".");
                     }
-                    if (s1[j].Contains("loc"))
+                    if (deviceTypes[j].Contains("loc"))
                     {
                         AppendMessage(ref theMsg, "Need an FC ID to match for Device " + j.ToString() + ".");
                     }
-                    if (s1[j].Contains("ref"))
+                    if (deviceTypes[j].Contains("ref"))
                     {
                         AppendMessage(ref theMsg, "Need an Director directory to match for Device " + j.ToString() + ".");
                     }
@@ -533,7 +533,7 @@ namespace EmulationBase
             // The configuration is returned only when no message was collected. Otherwise the
             // caller gets null and shows the messages.
             if (!(theMsg != ""))
-                return a1;
+                return jsons;
 
             return null;
         }
