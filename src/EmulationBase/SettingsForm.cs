@@ -304,23 +304,23 @@ namespace EmulationBase
                         return false;
                     }
                     
-                     string n1 = Path.GetFileNameWithoutExtension(mypath);
+                     string packageName = Path.GetFileNameWithoutExtension(mypath);
                      // The package file name must end in "artifacts" and contain an underscore;
                      // otherwise Substring or the indexer throws. For example,
                      // "ABC_X1artifacts.BFR" becomes "ABC X1". Only the first underscore is
                      // replaced.
-                     n1 = n1.Substring(0,n1.Length - "artifacts".Length);  
-                     int i1 = n1.IndexOf('_');
-                     StringBuilder sb = new StringBuilder(n1);
-                     sb[i1] = ' ';
-                     string mp =sb.ToString();
+                     packageName = packageName.Substring(0,packageName.Length - "artifacts".Length);  
+                     int underscore = packageName.IndexOf('_');
+                     StringBuilder sb = new StringBuilder(packageName);
+                     sb[underscore] = ' ';
+                     string sidSpecification =sb.ToString();
 
                      // Each step needs the one before it, so the first error stops and is shown.
                      message = SettingsCreator.init_Database(Path.Combine(Packaging.PackageLoader.GetConfigFilePath(), "temp.db"));
                      if (message == "")
                          message = SettingsCreator.init_Coderfile(Path.Combine(Packaging.PackageLoader.GetConfigFilePath(), "temp.codef"));
                      if (message == "")
-                         message =SettingsCreator.init_Settings(mp, Packaging.PackageLoader.GetConfigFilePath(), new string[0]);
+                         message =SettingsCreator.init_Settings(sidSpecification, Packaging.PackageLoader.GetConfigFilePath(), new string[0]);
                      if (message != "")
                          MessageBox.Show(message);
                      returnValue = (message == "");
