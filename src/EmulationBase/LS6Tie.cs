@@ -23,15 +23,6 @@ namespace EmulationBase
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public override Delegatedata ReceivedByDelegate(Delegatedata data)
-        {
-            // Incoming telegrams are ignored.
-            Delegatedata result = null;
-
-            return result;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void initVisu(string name, Thickness margin)
         {
             base.initVisu(name, margin);

@@ -41,7 +41,14 @@ namespace EmulationBase
          public Control theControl;
         public para_int onscreenindex;
 
-        public abstract Delegatedata ReceivedByDelegate(Delegatedata data);
+        /// <summary>
+        /// By default incoming telegrams are ignored and no reply is returned.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual Delegatedata ReceivedByDelegate(Delegatedata data)
+        {
+            return null;
+        }
 
         /// <summary>
         /// Only an exact checkboxWithPics shows its tooltip on its image; any other control,
